@@ -6,6 +6,7 @@ using System.Data;
 using Oracle.ManagedDataAccess.Client;
 using System.IO;
 using System.Configuration;
+using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Web;
@@ -238,6 +239,7 @@ namespace Reports.Data
                 // Refreshing the section makes the next ConfigurationManager.AppSettings read
                 // return the saved value rather than the cached one.
                 ConfigurationManager.RefreshSection(configFile.AppSettings.SectionInformation.Name);
+                DropCachedConfig();
             }
             catch (ConfigurationErrorsException)
             {
@@ -261,11 +263,23 @@ namespace Reports.Data
                 }
                 configFile.Save(ConfigurationSaveMode.Modified);
                 ConfigurationManager.RefreshSection(configFile.AppSettings.SectionInformation.Name);
+                DropCachedConfig();
             }
             catch (ConfigurationErrorsException)
             {
                 Console.WriteLine("Error writing app settings");
             }
+        }
+
+        /// <summary>
+        /// Mono's RefreshSection does nothing, and its configuration system keeps the file it read
+        /// first; dropping that copy makes the next AppSettings read load the saved file, as
+        /// RefreshSection does on .NET. Where no such copy is held, nothing happens.
+        /// </summary>
+        private static void DropCachedConfig()
+        {
+            object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
+            system?.GetType().GetField("cfg", BindingFlags.NonPublic | BindingFlags.Instance)?.SetValue(system, null);
         }
 
         public static string SendRequest(string ReqString)

@@ -8,8 +8,7 @@ namespace Reports.Data
     using System.Net.Http;
     using System.Text;
     using System.Web;
-    using Reports.Common;
-    using Reports.Logs;
+    using global::Reports.Logs;
     using Newtonsoft.Json;
     using System.IO.Compression;
     using System.Windows.Forms;
@@ -205,8 +204,24 @@ namespace Reports.Data
             {
                 if (clMessage != null)
                     clMessage("Login  Error " + webex.Message);
-                Reports.Logs.LogWriter.Log(webex);
+                global::Reports.Logs.LogWriter.Log(webex);
             }
+        }
+
+        /// <summary>
+        /// Ends the session: posts a LogoutRequest with the session token to the station's logout
+        /// address and reports the LogoutResponse.
+        /// </summary>
+        public void Logout()
+        {
+            var client = new HttpClient();
+            client.DefaultRequestHeaders.Add("Authorization", "Bearer " + nLogin.token);
+            var jsonStr = new StringContent(JsonConvert.SerializeObject(new LogoutRequest { memberCode = _MemberId, loginId = _UserId }), Encoding.UTF8, "application/json");
+            HttpResponseMessage response = client.PostAsync(_logouturl, jsonStr).Result;
+            LogoutResponse res = JsonConvert.DeserializeObject<LogoutResponse>(response.Content.ReadAsStringAsync().Result);
+            IsLogin = false;
+            if (clMessage != null)
+                clMessage("Logout " + res.code + " Status : = " + res.status + " Description : " + GetErrorDiscription(res.code));
         }
 
     }

@@ -8,7 +8,7 @@ using Reports.Logs;
 
 namespace Reports.Data
 {
-    public class holding
+    public partial class holding
     {
         public void uploaddatagile()
         {

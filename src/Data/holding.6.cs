@@ -10,14 +10,8 @@ using System.Security.Cryptography;
 
 namespace Reports.Data
 {
-    public class holding
+    public partial class holding
     {
-
-        public string UserId { get; set; }
-
-        public string Password { get; set; }
-
-        public string Exchange { get; set; }
         //E,B fr NSE,BSE
 
         public string Authorization()

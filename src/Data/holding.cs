@@ -6,8 +6,6 @@ using System.Security.Cryptography;
 using System.Windows.Forms;
 using Newtonsoft.Json;
 
-using Reports.NseHoldingRequest;
-using Reports.ReportLogin;
 using Oracle.ManagedDataAccess.Client;
 
 namespace Reports.Data

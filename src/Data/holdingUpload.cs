@@ -1,6 +1,8 @@
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Web;
@@ -22,7 +24,6 @@ namespace Reports.Data
             {
                 string Response = "";
                 dynamic resp;
-                string hdrcode;
 
 
                 if (hold.hn1 != null && hold.hn1.Count > 0)
@@ -52,53 +53,7 @@ namespace Reports.Data
                                 // statuses, but it still gets a status line below.
                                 if (resp.ackId.Value != null && resp.ackId.Value != string.Empty && GetString(resp.hdrCode) != null && GetString(resp.hdrCode) != string.Empty)
                                 {
-                                    hdrcode = GetString(resp.hdrCode);
-                                    // Per-record statuses are saved only when "601" or "603" is
-                                    // one of the '~'-separated header codes. For example,
-                                    // "601~702" qualifies, but "6010" does not.
-                                    if (hdrcode.Split('~').Contains("601") || hdrcode.Split('~').Contains("603"))
-                                    {
-                                        // ls is a shared field that is reused across replies, so
-                                        // it is cleared first to avoid writing the rows of the
-                                        // previous reply again.
-                                        if (ls == null) { ls = new List<Statusupdate>(); }
-                                        else { ls.Clear(); }
-
-                                        int cnt = 0;
-
-                                        foreach (var lst in resp.holdingData)
-                                        {
-                                            // Rows are flushed every 50000, so a reply with 120000
-                                            // records writes 50000, 50000 and then 20000 at the
-                                            // final updateData call.
-                                            if (cnt == 50000) { updateData(ref ls); ls.Clear(); cnt = 0; }
-
-                                            // Entries without a recId are skipped and do not count
-                                            // toward the 50000.
-                                            if (lst.recId.Value != null && lst.recId.Value != string.Empty)
-                                            {
-                                                Statusupdate s = new Statusupdate();
-                                                s.STATUS_CODE = GetString(lst.code);
-                                                s.ACKID = resp.ackId.Value;
-                                                s.HDRCODE = GetString(resp.hdrCode);
-                                                s.HDRSTATUS = resp.hdrStatus.Value;
-                                                s.STATUS = lst.status.Value;
-                                                s.EXCH = Exchange;
-                                                // rect marks the record type, "3" for nil-holding
-                                                // rows and "1" for holding rows.
-                                                s.rect = "3";
-                                                s.recid = lst.recId.Value;
-                                                // weekDay must be in dd-MM-yyyy form. For example,
-                                                // "05-03-2024" is stored as "05-Mar-2024". Any other
-                                                // form throws, the rows for this reply are not
-                                                // written, and the reply is not kept.
-                                                s.holddate = (DateTime.ParseExact(resp.weekDay.Value, "dd-MM-yyyy", System.Globalization.CultureInfo.InvariantCulture)).ToString("dd-MMM-yyyy");
-                                                ls.Add(s);
-                                                ++cnt;
-                                            }
-                                        }
-                                        updateData(ref ls);
-                                    }
+                                    Statusupdates(resp, Exchange, "3", ref ls);
                                     hold.hnr1.Add(resp);
                                 }
                                 // If resp is still unset or from the previous record, the catch
@@ -138,37 +93,7 @@ namespace Reports.Data
 
                                 if (resp.ackId.Value != null && resp.ackId.Value != string.Empty && GetString(resp.hdrCode) != null && GetString(resp.hdrCode) != string.Empty)
                                 {
-                                    hdrcode = GetString(resp.hdrCode);
-                                    if (hdrcode.Split('~').Contains("601") || hdrcode.Split('~').Contains("603"))
-                                    {
-                                        if (ls == null) { ls = new List<Statusupdate>(); }
-                                        else { ls.Clear(); }
-
-                                        int cnt = 0;
-
-                                        foreach (var lst in resp.holdingData)
-                                        {
-                                            if (cnt == 50000) { updateData(ref ls); ls.Clear(); cnt = 0; }
-
-                                            if (lst.recId.Value != null && lst.recId.Value != string.Empty)
-                                            {
-                                                Statusupdate s = new Statusupdate();
-                                                s.STATUS_CODE = GetString(lst.code);
-                                                s.ACKID = resp.ackId.Value;
-                                                s.HDRCODE = GetString(resp.hdrCode);
-                                                s.HDRSTATUS = resp.hdrStatus.Value;
-                                                s.STATUS = lst.status.Value;
-                                                s.EXCH = Exchange;
-                                                s.rect = "1";
-                                                s.recid = lst.recId.Value;
-                                                s.holddate = (DateTime.ParseExact(resp.weekDay.Value, "dd-MM-yyyy", System.Globalization.CultureInfo.InvariantCulture)).ToString("dd-MMM-yyyy");
-
-                                                ls.Add(s);
-                                                ++cnt;
-                                            }
-                                        }
-                                        updateData(ref ls);
-                                    }
+                                    Statusupdates(resp, Exchange, "1", ref ls);
                                     hold.hsr1.Add(resp);
                                 }
                                 if (clMessage != null) clMessage("Upload Message : " + GetString(resp.hdrCode) + " Status : = " + GetString(resp.hdrStatus) + " Description : " + GetErrorDiscription(GetString(resp.hdrCode)));
@@ -185,6 +110,80 @@ namespace Reports.Data
 
             }
 
+        }
+
+        /// <summary>
+        /// Writes the per-record statuses of one exchange reply to sebi_benholding_API, for the
+        /// exchange and record type given.
+        /// </summary>
+        private static void Statusupdates(dynamic resp, string exch, string rect, ref List<Statusupdate> ls)
+        {
+            string hdrcode = GetString(resp.hdrCode);
+            // Per-record statuses are saved only when "601" or "603" is
+            // one of the '~'-separated header codes. For example,
+            // "601~702" qualifies, but "6010" does not.
+            if (hdrcode.Split('~').Contains("601") || hdrcode.Split('~').Contains("603"))
+            {
+                // ls is a shared field that is reused across replies, so
+                // it is cleared first to avoid writing the rows of the
+                // previous reply again.
+                if (ls == null) { ls = new List<Statusupdate>(); }
+                else { ls.Clear(); }
+
+                int cnt = 0;
+
+                foreach (var lst in resp.holdingData)
+                {
+                    // Rows are flushed every 50000, so a reply with 120000
+                    // records writes 50000, 50000 and then 20000 at the
+                    // final updateData call.
+                    if (cnt == 50000) { updateData(ref ls); ls.Clear(); cnt = 0; }
+
+                    // Entries without a recId are skipped and do not count
+                    // toward the 50000.
+                    if (lst.recId.Value != null && lst.recId.Value != string.Empty)
+                    {
+                        Statusupdate s = new Statusupdate();
+                        s.STATUS_CODE = GetString(lst.code);
+                        s.ACKID = resp.ackId.Value;
+                        s.HDRCODE = GetString(resp.hdrCode);
+                        s.HDRSTATUS = resp.hdrStatus.Value;
+                        s.STATUS = lst.status.Value;
+                        s.EXCH = exch;
+                        // rect marks the record type, "3" for nil-holding
+                        // rows and "1" for holding rows.
+                        s.rect = rect;
+                        s.recid = lst.recId.Value;
+                        // weekDay must be in dd-MM-yyyy form. For example,
+                        // "05-03-2024" is stored as "05-Mar-2024". Any other
+                        // form throws, the rows for this reply are not
+                        // written, and the reply is not kept.
+                        s.holddate = (DateTime.ParseExact(resp.weekDay.Value, "dd-MM-yyyy", System.Globalization.CultureInfo.InvariantCulture)).ToString("dd-MMM-yyyy");
+                        ls.Add(s);
+                        ++cnt;
+                    }
+                }
+                updateData(ref ls);
+            }
+        }
+
+        /// <summary>
+        /// Applies a reply that Uploadrecords saved (a file named HOLD_exch_... or NILL_exch_...)
+        /// to the statuses, as uploaddata() does for a live reply; any other file throws.
+        /// </summary>
+        public static void uploaddata(string file)
+        {
+            string[] name = Path.GetFileName(file).Split('_');
+            if (name.Length < 3 || (name[0] != "HOLD" && name[0] != "NILL"))
+            {
+                throw new ArgumentException("Not a saved exchange reply: " + file);
+            }
+            // The reply may stand twice in the file, so only the first JSON object is read.
+            JsonTextReader reader = new JsonTextReader(new StringReader(File.ReadAllText(file)));
+            reader.SupportMultipleContent = true;
+            dynamic resp = JObject.Load(reader);
+            List<Statusupdate> ls = null;
+            Statusupdates(resp, name[1], name[0] == "HOLD" ? "1" : "3", ref ls);
         }
     }
 }

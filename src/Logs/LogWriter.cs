@@ -76,7 +76,7 @@ namespace Reports.Logs
             string filepath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
             // CodeBase is a file URI; GetDirectoryName turns it into "file:\..." and this strips
             // that prefix to leave a plain path.
-            filepath=filepath.Replace(@"file:\", "");
+            filepath=filepath.Replace(@"file:\", "").Replace("file:", "");
 
             filepath = filepath + @"\Response";
 
@@ -100,7 +100,7 @@ namespace Reports.Logs
         public static string GetLogPath()
         {
             string filepath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
-            filepath=filepath.Replace(@"file:\","");
+            filepath=filepath.Replace(@"file:\","").Replace("file:", "");
             filepath = filepath + @"\clientlogs";
             if (!Directory.Exists(filepath))
             {

@@ -11,9 +11,7 @@ using DevExpress.XtraGrid.Views.BandedGrid;
 using System.IO;
 using DevExpress.Utils;
 using System.Drawing;
-using DevExpress.Utils.Drawing;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Repository;
 using DevExpress.Data;
 using Microsoft.VisualBasic;
 
@@ -40,7 +38,7 @@ namespace Reports.Reports
             {
                 // CodeBase is a URI. Dropping the "file:\" prefix that GetDirectoryName leaves
                 // behind gives a plain directory, and layouts are kept in its "Default" subfolder.
-                _Path = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).Replace(@"file:\", "");
+                _Path = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).Replace(@"file:\", "").Replace("file:", "");
                 _Path += @"\Default";
                 // Every read of Path creates the folder if it is missing, so callers can build
                 // file names from it without checking first.

@@ -6,7 +6,7 @@ namespace Reports.Reports
         private System.Windows.Forms.SplitContainer splitContainer1;
         private System.Windows.Forms.Button txtLogin;
         private DevExpress.XtraGrid.GridControl gridControl1;
-        private DevExpress.XtraGrid.Views.Grid.GridView gridView1;
+        private DevExpress.XtraGrid.Views.BandedGrid.BandedGridView gridView1;
         private System.Windows.Forms.Label label6;
         private System.Windows.Forms.DateTimePicker dtWeekday;
         private System.Windows.Forms.DateTimePicker dtLastweekDate;
@@ -52,7 +52,7 @@ namespace Reports.Reports
             this.label5 = new System.Windows.Forms.Label();
             this.txtLogin = new System.Windows.Forms.Button();
             this.gridControl1 = new DevExpress.XtraGrid.GridControl();
-            this.gridView1 = new DevExpress.XtraGrid.Views.Grid.GridView();
+            this.gridView1 = new DevExpress.XtraGrid.Views.BandedGrid.BandedGridView();
             ((System.ComponentModel.ISupportInitialize)(this.splitContainer1)).BeginInit();
             this.splitContainer1.Panel1.SuspendLayout();
             this.splitContainer1.Panel2.SuspendLayout();

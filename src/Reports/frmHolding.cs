@@ -15,7 +15,7 @@ namespace Reports.Reports
     {
         private string layout;
         private string rectype;
-        ViewFormatDesigner newFormatDesigner;
+        ViewFormatDesignerband newFormatDesigner;
         private string exch;
         private Data.holding hl;
         Formconfig fc;
@@ -174,7 +174,7 @@ namespace Reports.Reports
             rbB.Checked = true;
             rectype = "1";
             layout = "frmholdingstatus";
-            newFormatDesigner = new ViewFormatDesigner(gridView1, layout);
+            newFormatDesigner = new ViewFormatDesignerband(gridView1, layout);
             DataTable dt = Dal.getTable("select stn_code, stn_name from  holdingpara");
             cmbexch.DataSource = dt;
             cmbexch.DisplayMember = "stn_name";

@@ -152,6 +152,7 @@ namespace Reports.Reports
             this.button6.TabIndex = 33;
             this.button6.Text = "Logout";
             this.button6.UseVisualStyleBackColor = true;
+            this.button6.Click += new System.EventHandler(this.button6_Click);
             // 
             // label3
             // 

@@ -17,6 +17,9 @@ using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using Memberdata_batch = reports.InsData.Memberdata_batch;
+using Memberdata = reports.InsData.Memberdata;
+using Holdingdata = reports.InsData.Holdingdata;
 
 namespace Reports.Reports
 {
@@ -166,6 +169,21 @@ namespace Reports.Reports
                 }
                 else
                     button3.Enabled = false;
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+        }
+
+        private void button6_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                hl.Logout();
+                button2.Enabled = true;
+                cmbexch.Enabled = true;
+                button3.Enabled = false;
             }
             catch (Exception ex)
             {

@@ -1,0 +1,426 @@
+// Stand-in for the DevExpress XtraGrid: a GridControl that hosts a DataGridView and shows its
+// DataSource through the main view's columns (caption, order, visibility, display format, cell
+// font, filter), raises the events Reports handles and runs the column menu. Layouts are plain
+// XML; exports write the rows shown. Bands, format conditions, summaries and options are held
+// as set and not drawn. Nothing here is DevExpress code.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using DevExpress.Data;
+using DevExpress.Utils;
+using DevExpress.Utils.Menu;
+using DevExpress.XtraGrid.Columns;
+using DevExpress.XtraGrid.Views.Base;
+using DevExpress.XtraGrid.Views.Grid.ViewInfo;
+using OfficeOpenXml;
+
+namespace DevExpress.XtraGrid
+{
+    public class GridControl : UserControl, ISupportInitialize
+    {
+        public const int AutoFilterRowHandle = -2147483646;
+        internal readonly DataGridView Table = new DataGridView
+        {
+            Dock = DockStyle.Fill, AutoGenerateColumns = false, ReadOnly = true,
+            AllowUserToAddRows = false, AllowUserToDeleteRows = false
+        };
+        object dataSource;
+
+        public GridControl() { Controls.Add(Table); }
+
+        public BaseView MainView { get; set; }
+        public List<BaseView> ViewCollection { get; } = new List<BaseView>();
+        public object DataSource
+        {
+            get => dataSource;
+            set { dataSource = value; MainView?.Sync(); }
+        }
+        public void ForceInitialize() { }
+        public void BeginInit() { }
+        public void EndInit() { }
+    }
+
+    public enum FormatConditionEnum { None, Equal, NotEqual, Between, NotBetween, Less, Greater, GreaterOrEqual, LessOrEqual, Expression }
+
+    public class StyleFormatCondition
+    {
+        public FormatConditionEnum Condition { get; set; }
+        public GridColumn Column { get; set; }
+        public string Expression { get; set; }
+        public object Value1 { get; set; }
+        public AppearanceObject Appearance { get; } = new AppearanceObject();
+    }
+
+    public class GridColumnSummaryItem
+    {
+        public string FieldName { get; set; }
+        public SummaryItemType SummaryType { get; set; }
+        public string DisplayFormat { get; set; }
+        public object Tag { get; set; }
+    }
+
+    public class GridGroupSummaryItem : GridColumnSummaryItem
+    {
+        public GridGroupSummaryItem(SummaryItemType summaryType, string fieldName, GridColumn showInColumn, string displayFormat, object tag)
+        {
+            SummaryType = summaryType;
+            FieldName = fieldName;
+            ShowInColumn = showInColumn;
+            DisplayFormat = displayFormat;
+            Tag = tag;
+        }
+        public GridColumn ShowInColumn { get; }
+    }
+}
+
+namespace DevExpress.XtraGrid.Columns
+{
+    public enum FixedStyle { None, Left, Right }
+    public enum FilterPopupMode { Default, List, CheckedList }
+
+    public class ColumnFilterInfo
+    {
+        public ColumnFilterInfo(string filterString) { FilterString = filterString; }
+        public string FilterString { get; }
+    }
+
+    public class OptionsColumnFilter { public FilterPopupMode FilterPopupMode { get; set; } }
+    public class OptionsColumn { public bool AllowEdit { get; set; } = true; public bool ReadOnly { get; set; } }
+
+    public class GridColumn
+    {
+        internal DevExpress.XtraGrid.Views.Grid.GridView View;
+        string caption;
+        ColumnFilterInfo filterInfo;
+
+        public GridColumn()
+        {
+            DisplayFormat.Changed = Changed;
+            AppearanceCell.Changed = Changed;
+        }
+
+        void Changed() => View?.Sync();
+
+        public string FieldName { get; set; }
+        public string Caption { get => caption; set { caption = value; Changed(); } }
+        public bool Visible { get; set; } = true;
+        public int VisibleIndex { get; set; }
+        public ColumnFilterInfo FilterInfo { get => filterInfo; set { filterInfo = value; Changed(); } }
+        public string UnboundExpression { get; set; }
+        public UnboundColumnType UnboundType { get; set; }
+        public bool ShowUnboundExpressionMenu { get; set; }
+        public FormatInfo DisplayFormat { get; } = new FormatInfo();
+        public AppearanceObject AppearanceCell { get; } = new AppearanceObject();
+        public GridColumnSummaryItem SummaryItem { get; } = new GridColumnSummaryItem();
+        public OptionsColumnFilter OptionsFilter { get; } = new OptionsColumnFilter();
+        public OptionsColumn OptionsColumn { get; } = new OptionsColumn();
+    }
+
+    public class GridColumnCollection : List<GridColumn>
+    {
+        readonly DevExpress.XtraGrid.Views.Grid.GridView view;
+        internal GridColumnCollection(DevExpress.XtraGrid.Views.Grid.GridView owner) { view = owner; }
+
+        /// <summary>Null when the view has no column for that field.</summary>
+        public GridColumn this[string fieldName] => this.FirstOrDefault(c => c.FieldName == fieldName);
+
+        public GridColumn AddVisible(string fieldName)
+        {
+            var column = new GridColumn { FieldName = fieldName, Caption = fieldName, VisibleIndex = Count, View = view };
+            Add(column);
+            view.Sync();
+            return column;
+        }
+    }
+}
+
+namespace DevExpress.XtraGrid.Views.Base
+{
+    public abstract class BaseView : Component, ISupportInitialize
+    {
+        public string Name { get; set; }
+        public abstract GridControl GridControl { get; set; }
+        public void BeginInit() { }
+        public void EndInit() { }
+        internal abstract void Sync();
+    }
+}
+
+namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
+{
+    public class GridHitInfo { public GridColumn Column { get; set; } }
+}
+
+namespace DevExpress.XtraGrid.Views.Grid
+{
+    public enum GridMenuType { User, Summary, Column, Group, Row }
+    [Flags] public enum ScrollStyleFlags { None = 0, LiveVertScroll = 1, LiveHorzScroll = 2 }
+
+    public class PopupMenuShowingEventArgs : EventArgs
+    {
+        public GridMenuType MenuType { get; set; }
+        public GridHitInfo HitInfo { get; } = new GridHitInfo();
+        public DXPopupMenu Menu { get; } = new DXPopupMenu();
+    }
+    public delegate void PopupMenuShowingEventHandler(object sender, PopupMenuShowingEventArgs e);
+
+    public class RowClickEventArgs : EventArgs
+    {
+        public RowClickEventArgs(int rowHandle) { RowHandle = rowHandle; }
+        public int RowHandle { get; }
+    }
+    public delegate void RowClickEventHandler(object sender, RowClickEventArgs e);
+
+    public class RowCellClickEventArgs : RowClickEventArgs
+    {
+        public RowCellClickEventArgs(int rowHandle, GridColumn column) : base(rowHandle) { Column = column; }
+        public GridColumn Column { get; }
+    }
+    public delegate void RowCellClickEventHandler(object sender, RowCellClickEventArgs e);
+
+    public class OptionsLayoutColumn
+    {
+        public bool StoreAllOptions { get; set; }
+        public bool StoreAppearance { get; set; }
+        public bool RemoveOldColumns { get; set; }
+        public bool AddNewColumns { get; set; }
+    }
+    public class OptionsLayoutGrid
+    {
+        public bool StoreAllOptions { get; set; }
+        public bool StoreAppearance { get; set; }
+        public bool StoreVisualOptions { get; set; }
+        public OptionsLayoutColumn Columns { get; } = new OptionsLayoutColumn();
+    }
+    public class GridOptionsBehavior
+    {
+        public DefaultBoolean AllowAddRows { get; set; }
+        public EditorShowMode EditorShowMode { get; set; }
+    }
+    public class GridOptionsSelection { public bool EnableAppearanceHideSelection { get; set; } }
+    public class GridOptionsDetail { public bool AllowExpandEmptyDetails { get; set; } }
+    public class GridOptionsPrint { public bool PrintDetails { get; set; } }
+    public class GridOptionsView
+    {
+        public bool AllowHtmlDrawHeaders { get; set; }
+        public bool ColumnAutoWidth { get; set; }
+        public bool ShowAutoFilterRow { get; set; }
+        public bool ShowFooter { get; set; }
+        public bool ShowGroupPanel { get; set; }
+    }
+    public class GridViewAppearances { public AppearanceObject HeaderPanel { get; } = new AppearanceObject(); }
+
+    public class GridView : BaseView
+    {
+        GridControl grid;
+
+        public GridView() { Columns = new GridColumnCollection(this); }
+
+        public event PopupMenuShowingEventHandler PopupMenuShowing;
+        public event EventHandler StartSorting;
+        public event RowClickEventHandler RowClick;
+        public event RowCellClickEventHandler RowCellClick;
+
+        public GridColumnCollection Columns { get; }
+        public List<StyleFormatCondition> FormatConditions { get; } = new List<StyleFormatCondition>();
+        public List<GridGroupSummaryItem> GroupSummary { get; } = new List<GridGroupSummaryItem>();
+        public OptionsLayoutGrid OptionsLayout { get; } = new OptionsLayoutGrid();
+        public GridOptionsBehavior OptionsBehavior { get; } = new GridOptionsBehavior();
+        public GridOptionsSelection OptionsSelection { get; } = new GridOptionsSelection();
+        public GridOptionsDetail OptionsDetail { get; } = new GridOptionsDetail();
+        public GridOptionsPrint OptionsPrint { get; } = new GridOptionsPrint();
+        public GridOptionsView OptionsView { get; } = new GridOptionsView();
+        public GridViewAppearances Appearance { get; } = new GridViewAppearances();
+        public ScrollStyleFlags ScrollStyle { get; set; }
+        public int FocusedRowHandle { get; set; }
+
+        public override GridControl GridControl
+        {
+            get => grid;
+            set
+            {
+                grid = value;
+                grid.Table.CellClick += (s, e) =>
+                {
+                    if (e.RowIndex < 0) return;
+                    GridColumn column = e.ColumnIndex < 0 ? null : (GridColumn)grid.Table.Columns[e.ColumnIndex].Tag;
+                    RowCellClick?.Invoke(this, new RowCellClickEventArgs(e.RowIndex, column));
+                    RowClick?.Invoke(this, new RowClickEventArgs(e.RowIndex));
+                };
+                grid.Table.ColumnHeaderMouseClick += (s, e) =>
+                {
+                    if (e.Button == MouseButtons.Left) StartSorting?.Invoke(this, EventArgs.Empty);
+                    if (e.Button == MouseButtons.Right) ShowColumnMenu((GridColumn)grid.Table.Columns[e.ColumnIndex].Tag);
+                };
+            }
+        }
+
+        DataTable Source => grid?.DataSource as DataTable;
+
+        /// <summary>Lets the handlers fill the column menu, then shows it; a click runs the item's handler.</summary>
+        void ShowColumnMenu(GridColumn column)
+        {
+            var e = new PopupMenuShowingEventArgs { MenuType = GridMenuType.Column };
+            e.HitInfo.Column = column;
+            PopupMenuShowing?.Invoke(this, e);
+            var menu = new ContextMenuStrip();
+            foreach (DXMenuItem item in e.Menu.Items)
+            {
+                DXMenuItem clicked = item;
+                menu.Items.Add(item.Caption, null, (s, a) => clicked.Click?.Invoke(clicked, EventArgs.Empty));
+            }
+            grid.Table.ContextMenuStrip = menu;
+            menu.Show(Cursor.Position);
+        }
+
+        public void PopulateColumns()
+        {
+            Columns.Clear();
+            if (Source != null)
+                foreach (DataColumn dc in Source.Columns)
+                {
+                    var column = new GridColumn { FieldName = dc.ColumnName, Caption = dc.ColumnName, VisibleIndex = Columns.Count, View = this };
+                    if (dc.DataType.IsPrimitive || dc.DataType == typeof(decimal)) column.DisplayFormat.FormatType = FormatType.Numeric;
+                    Columns.Add(column);
+                }
+            Sync();
+        }
+
+        public void RefreshData() => Sync();
+
+        public object GetRowCellValue(int rowHandle, GridColumn column)
+        {
+            if (column == null || rowHandle < 0 || rowHandle >= grid.Table.Rows.Count) return null;
+            var row = (DataRowView)grid.Table.Rows[rowHandle].DataBoundItem;
+            return row.Row.Table.Columns.Contains(column.FieldName) ? row[column.FieldName] : null;
+        }
+
+        /// <summary>Shows the data source again through the visible columns, in their order, with the column filters.</summary>
+        internal override void Sync()
+        {
+            if (grid == null) return;
+            DataGridView table = grid.Table;
+            table.DataSource = null;
+            table.Columns.Clear();
+            foreach (GridColumn c in Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex))
+            {
+                var dc = new DataGridViewTextBoxColumn { DataPropertyName = c.FieldName, HeaderText = c.Caption, Tag = c };
+                dc.DefaultCellStyle.Format = c.DisplayFormat.FormatString;
+                if (c.AppearanceCell.Font != null) dc.DefaultCellStyle.Font = c.AppearanceCell.Font;
+                table.Columns.Add(dc);
+            }
+            if (Source == null) return;
+            string filter = string.Join(" AND ", Columns.Where(c => !string.IsNullOrEmpty(c.FilterInfo?.FilterString)).Select(c => "(" + c.FilterInfo.FilterString + ")"));
+            table.DataSource = new DataView(Source) { RowFilter = filter };
+        }
+
+        public void SaveLayoutToXml(string file)
+        {
+            new XElement("Layout",
+                Columns.Select(c => new XElement("Column", new XAttribute("FieldName", c.FieldName), new XAttribute("Caption", c.Caption ?? ""),
+                    new XAttribute("Format", c.DisplayFormat.FormatString), new XAttribute("Visible", c.Visible), new XAttribute("VisibleIndex", c.VisibleIndex))),
+                LayoutBands().Select(b => new XElement("Band", new XAttribute("Caption", b.Caption ?? ""), new XAttribute("Fixed", b.Fixed))))
+                .Save(file);
+        }
+
+        /// <summary>Reads back a saved layout for the columns the view has; the bands are replaced by the saved ones.</summary>
+        public void RestoreLayoutFromXml(string file)
+        {
+            XElement layout = XElement.Load(file);
+            foreach (XElement x in layout.Elements("Column"))
+            {
+                GridColumn c = Columns[(string)x.Attribute("FieldName")];
+                if (c == null) continue;
+                c.Visible = (bool)x.Attribute("Visible");
+                c.VisibleIndex = (int)x.Attribute("VisibleIndex");
+                c.DisplayFormat.FormatString = (string)x.Attribute("Format");
+                c.Caption = (string)x.Attribute("Caption");
+            }
+            List<BandedGrid.GridBand> bands = LayoutBands();
+            bands.Clear();
+            foreach (XElement x in layout.Elements("Band"))
+                bands.Add(new BandedGrid.GridBand { Caption = (string)x.Attribute("Caption"), Fixed = (FixedStyle)Enum.Parse(typeof(FixedStyle), (string)x.Attribute("Fixed")) });
+            Sync();
+        }
+
+        internal virtual List<BandedGrid.GridBand> LayoutBands() => new List<BandedGrid.GridBand>();
+
+        /// <summary>The rows shown, under the column captions.</summary>
+        List<string[]> ShownRows()
+        {
+            DataGridView table = grid.Table;
+            var rows = new List<string[]> { table.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText).ToArray() };
+            foreach (DataGridViewRow row in table.Rows)
+                rows.Add(row.Cells.Cast<DataGridViewCell>().Select(c => Convert.ToString(c.FormattedValue)).ToArray());
+            return rows;
+        }
+
+        public void ExportToText(string file) => File.WriteAllLines(file, ShownRows().Select(r => string.Join("\t", r)));
+
+        // No served package writes .xls or PDF: they get the plain text form.
+        public void ExportToXls(string file) => ExportToText(file);
+        public void ExportToPdf(string file) => ExportToText(file);
+
+        public void ExportToHtml(string file)
+        {
+            File.WriteAllText(file, "<html><body><table border=\"1\">\r\n" + string.Concat(ShownRows().Select(r =>
+                "<tr>" + string.Concat(r.Select(v => "<td>" + WebUtility.HtmlEncode(v) + "</td>")) + "</tr>\r\n")) + "</table></body></html>");
+        }
+
+        public void ExportToRtf(string file)
+        {
+            File.WriteAllText(file, @"{\rtf1\ansi " + string.Concat(ShownRows().Select(r =>
+                string.Join(@"\tab ", r.Select(v => v.Replace(@"\", @"\\").Replace("{", @"\{").Replace("}", @"\}"))) + "\\par\r\n")) + "}");
+        }
+
+        public void ExportToXlsx(string file)
+        {
+            using (var package = new ExcelPackage())
+            {
+                ExcelWorksheet sheet = package.Workbook.Worksheets.Add("Sheet1");
+                List<string[]> rows = ShownRows();
+                for (int r = 0; r < rows.Count; r++)
+                    for (int c = 0; c < rows[r].Length; c++)
+                        sheet.Cells[r + 1, c + 1].Value = rows[r][c];
+                package.SaveAs(new FileInfo(file));
+            }
+        }
+
+        /// <summary>A plain preview of the rows shown, one text line a row.</summary>
+        public void ShowPrintPreview()
+        {
+            var document = new PrintDocument();
+            document.PrintPage += (s, e) =>
+                e.Graphics.DrawString(string.Join("\r\n", ShownRows().Select(r => string.Join("    ", r))), grid.Font, Brushes.Black, e.MarginBounds.Location);
+            using (var preview = new PrintPreviewDialog { Document = document })
+                preview.ShowDialog();
+        }
+    }
+}
+
+namespace DevExpress.XtraGrid.Views.BandedGrid
+{
+    public class OptionsBand { public bool AllowMove { get; set; } }
+
+    public class GridBand
+    {
+        public string Caption { get; set; }
+        public FixedStyle Fixed { get; set; }
+        public OptionsBand OptionsBand { get; } = new OptionsBand();
+        public AppearanceObject AppearanceHeader { get; } = new AppearanceObject();
+    }
+
+    public class BandedGridView : DevExpress.XtraGrid.Views.Grid.GridView
+    {
+        public List<GridBand> Bands { get; } = new List<GridBand>();
+        internal override List<GridBand> LayoutBands() => Bands;
+    }
+}
