@@ -1,7 +1,7 @@
 // Stand-in for ODP.NET's Oracle.ManagedDataAccess.Client, not the real driver: only the members
 // that Reports calls, doing their work on PostgreSQL through Npgsql. It keeps the Oracle habits the
-// code relies on: upper-case column names, untyped string parameters, array binding, and the DDL
-// forms varchar2/number and "update t alias set alias.col".
+// code relies on: upper-case column names, numbers without trailing zeros, untyped string
+// parameters, array binding, and the DDL forms varchar2/number and "update t alias set alias.col".
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -122,7 +122,8 @@ namespace Oracle.ManagedDataAccess.Client
 
         public bool HasRows => inner.HasRows;
         public bool Read() => inner.Read();
-        public object this[string name] => inner[name];
+        /// <summary>Numbers come without trailing zeros, as Oracle's NUMBER has none (0.00 reads as 0).</summary>
+        public object this[string name] => inner[name] is decimal d ? d / 1.000000000000000000000000000000000m : inner[name];
         public void Dispose() => inner.Dispose();
     }
 
