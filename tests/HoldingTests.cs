@@ -190,5 +190,57 @@ namespace Tests
                 Assert.Equal("L1", Env.Table("select login_id from holdingpara where stn_code='N'").Rows[0][0]);
             }
         }
+        static void RightClick(DataGridView grid, int column)
+        {
+            typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(grid, new object[] { new DataGridViewCellMouseEventArgs(column, -1, 5, 5, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0)) });
+        }
+
+        static void MenuClick(DataGridView grid, string item) =>
+            grid.ContextMenuStrip.Items.Cast<ToolStripItem>().First(i => i.Text == item).PerformClick();
+
+        [Fact]
+        public void ColumnMenuEditsConditionsCaptionsAndLayouts()
+        {
+            using (frmHolding form = LoggedIn())
+            {
+                Ui.Click(form, "btnShow");
+                Ui.Click(form, "btnUpload");
+                Ui.Click(form, "btnStatus");
+                DataGridView grid = Grid(form);
+                int ucc = grid.Columns.Cast<DataGridViewColumn>().First(c => c.HeaderText == "UCC").Index;
+                RightClick(grid, ucc);
+                var dialogs = new Dialogs(
+                    f =>
+                    {
+                        Ui.Click(f, "btnOk");
+                        Ui.Get<TextBox>(f, "txtValue").Text = "C2";
+                        Ui.Click(f, "btnOk");
+                    },
+                    f =>
+                    {
+                        Ui.Get<TextBox>(f, "txtExpression").Text = "[STATUS] = 'Rejected'";
+                        Ui.Click(f, "btnOk");
+                    });
+                using (dialogs)
+                {
+                    MenuClick(grid, "Simple conditions editor (0)");
+                    MenuClick(grid, "Expression conditions editor (0)");
+                }
+                Assert.Equal(new[] { "Enter a value" }, dialogs.Messages);
+                RightClick(grid, ucc);
+                string[] items = grid.ContextMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
+                Assert.Equal(new[] { "Simple conditions editor (1)", "Expression conditions editor (1)" }, items.Take(2));
+
+                using (new Dialogs(Ui.Answer("Client code")))
+                    MenuClick(grid, "Change Column Caption");
+                Assert.Equal("Client code", grid.Columns[ucc].HeaderText);
+                MenuClick(grid, "Set Defaul Layout");
+                using (new Dialogs(Ui.Answer("Other")))
+                    MenuClick(grid, "Change Column Caption");
+                MenuClick(grid, "Restore Default");
+                Assert.Equal("Client code", grid.Columns[ucc].HeaderText);
+            }
+        }
     }
 }

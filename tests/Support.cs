@@ -83,7 +83,13 @@ namespace Tests
     {
         const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
-        public static T Get<T>(object form, string field) => (T)form.GetType().GetField(field, Private).GetValue(form);
+        public static T Get<T>(object form, string field)
+        {
+            Type type = form.GetType();
+            while (type.GetField(field, Private) == null)
+                type = type.BaseType;
+            return (T)type.GetField(field, Private).GetValue(form);
+        }
 
         public static object Call(object form, string method, params object[] args)
         {
@@ -143,7 +149,18 @@ namespace Tests
                 {
                     // Posted, so that a dialog the answer opens finds the timer free to tick.
                     Action<Form> answer = answers.Dequeue();
-                    f.BeginInvoke((Action)(() => answer(f)));
+                    f.BeginInvoke((Action)(() =>
+                    {
+                        try
+                        {
+                            answer(f);
+                        }
+                        catch (Exception ex)
+                        {
+                            Messages.Add("answer failed: " + ex.Message);
+                            f.Close();
+                        }
+                    }));
                 }
                 else
                     f.Close();

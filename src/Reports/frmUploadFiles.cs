@@ -229,12 +229,13 @@ namespace Reports.Reports
             }    
             
             button3.Enabled = false;
-            exch = "N";
             DataTable dt = Dal.getTable("select stn_code, stn_name from  weeklypara");
             cmbexch.DataSource = dt;
             cmbexch.DisplayMember = "stn_name";
             cmbexch.ValueMember = "stn_code";
 
+            // Set after binding: binding raises SelectedIndexChanged, which overwrites exch.
+            exch = "N";
             cmbexch.SelectedValue = exch;
             // Converted files and saved replies all go to an output folder beside the executable.
             _path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);

@@ -277,6 +277,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 DXMenuItem clicked = item;
                 menu.Items.Add(item.Caption, null, (s, a) => clicked.Click?.Invoke(clicked, EventArgs.Empty));
             }
+            grid.Table.ContextMenuStrip?.Dispose();
             grid.Table.ContextMenuStrip = menu;
             menu.Show(Cursor.Position);
         }
