@@ -54,7 +54,13 @@ namespace Tests
         public static DataTable Table(string sql)
         {
             Start();
-            return Dal.getTable(sql);
+            using (var con = new OracleConnection(Dal.GetConnectionSTR()))
+            {
+                con.Open();
+                var ds = new DataSet();
+                new OracleDataAdapter(sql, con).Fill(ds, "table");
+                return ds.Tables["table"];
+            }
         }
 
         /// <summary>holdingpara rows for N, B and M pointing at the stand-in, batch size 2, and no holdings.</summary>

@@ -260,8 +260,9 @@ namespace Reports.Data
                 if (settings[key] == null)
                 {
                     settings.Add(key, value);
+                    // Saved only when added: Mono writes an empty file for a save with nothing modified.
+                    configFile.Save(ConfigurationSaveMode.Modified);
                 }
-                configFile.Save(ConfigurationSaveMode.Modified);
                 ConfigurationManager.RefreshSection(configFile.AppSettings.SectionInformation.Name);
                 DropCachedConfig();
             }

@@ -1,7 +1,7 @@
 // Stand-in for ODP.NET's Oracle.ManagedDataAccess.Client, not the real driver: only the members
 // that Reports calls, doing their work on PostgreSQL through Npgsql. It keeps the Oracle habits the
-// code relies on: upper-case column names, numbers without trailing zeros, untyped string
-// parameters, array binding, and the DDL forms varchar2/number and "update t alias set alias.col".
+// code relies on: upper-case column names, numbers without trailing zeros, '' as null, untyped
+// string parameters, array binding, and the DDL forms varchar2/number and "update t alias set alias.col".
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -34,7 +34,10 @@ namespace Oracle.ManagedDataAccess.Client
                 // Oracle user and service names are not case sensitive; PostgreSQL keeps them lower case.
                 Database = source.Groups[3].Value.ToLowerInvariant(),
                 Username = parts["User Id"].ToLowerInvariant(),
-                Password = parts["Password"]
+                Password = parts["Password"],
+                // The code leaves many connections open; without a pool each is one server session
+                // and none waits for a pooled one to come back.
+                Pooling = false
             };
             Inner = new NpgsqlConnection(builder.ConnectionString);
         }
@@ -109,6 +112,8 @@ namespace Oracle.ManagedDataAccess.Client
 
         static string Translate(string sql)
         {
+            // Oracle reads the empty literal '' as null.
+            sql = Regex.Replace(sql, "'(?:[^']|'')*'", m => m.Value == "''" ? " null " : m.Value);
             sql = Regex.Replace(sql, @"\bvarchar2\s*\(", "varchar(", RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\bnumber\s*\(", "numeric(", RegexOptions.IgnoreCase);
             return Regex.Replace(sql, @"^(\s*update\s+\w+\s+(\w+)\s+set\s+)\2\.", "$1", RegexOptions.IgnoreCase);
