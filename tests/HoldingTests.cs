@@ -18,6 +18,9 @@ namespace Tests
         {
             Env.ResetHolding();
             Env.AddHoldings(exch);
+            // A fresh start: no batches left from another screen.
+            hold.hn1 = null;
+            hold.hs1 = null;
             var form = new frmHolding(Env.Param + "^" + exch + "^04-Mar-2024^09-Mar-2024");
             form.Show();
             return form;
@@ -240,6 +243,14 @@ namespace Tests
                     MenuClick(grid, "Change Column Caption");
                 MenuClick(grid, "Restore Default");
                 Assert.Equal("Client code", grid.Columns[ucc].HeaderText);
+
+                using (new Dialogs(Ui.Answer("0.0")))
+                    MenuClick(grid, "Change Display Format");
+                using (new Dialogs(Ui.Answer("Extra")))
+                    MenuClick(grid, "Add Custom Column");
+                DataGridViewColumn total = grid.Columns.Cast<DataGridViewColumn>().First(c => c.HeaderText == "TOTALQTY");
+                Assert.Equal("10.0", grid.Rows[0].Cells[total.Index].FormattedValue);
+                Assert.Equal("Extra", grid.Columns[grid.Columns.Count - 1].HeaderText);
             }
         }
     }

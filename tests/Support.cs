@@ -130,6 +130,7 @@ namespace Tests
         public readonly List<string> Messages = new List<string>();
         readonly Queue<Action<Form>> answers;
         readonly HashSet<Form> seen = new HashSet<Form>();
+        readonly List<Form> handled = new List<Form>();
         readonly Timer timer = new Timer { Interval = 100 };
 
         public Dialogs(params Action<Form>[] answers)
@@ -146,6 +147,7 @@ namespace Tests
             {
                 if (!seen.Add(f))
                     continue;
+                handled.Add(f);
                 if (f.GetType().Name == "MessageBoxForm")
                 {
                     Messages.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
@@ -173,6 +175,17 @@ namespace Tests
             }
         }
 
-        public void Dispose() => timer.Dispose();
+        /// <summary>
+        /// Also disposes the dialogs it closed, while the forms that own them are alive: Mono
+        /// finalizes a dialog by detaching it from its owner, which fails once the owner is gone.
+        /// </summary>
+        public void Dispose()
+        {
+            timer.Dispose();
+            foreach (Form f in handled)
+                f.Dispose();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+        }
     }
 }

@@ -46,6 +46,12 @@ namespace DevExpress.XtraGrid
         public void ForceInitialize() { }
         public void BeginInit() { }
         public void EndInit() { }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) Table.ContextMenuStrip?.Dispose();
+            base.Dispose(disposing);
+        }
     }
 
     public enum FormatConditionEnum { None, Equal, NotEqual, Between, NotBetween, Less, Greater, GreaterOrEqual, LessOrEqual, Expression }
