@@ -15,9 +15,9 @@ namespace Reports.Reports
     public abstract class ConditionEditor : Form
     {
         private Color color = Color.LightPink;
-        protected Button btnColor = new Button { Text = "Colour...", Left = 10, Top = 75, Width = 90 };
-        protected Button btnOk = new Button { Text = "OK", Left = 130, Top = 110 };
-        protected Button btnCancel = new Button { Text = "Cancel", Left = 215, Top = 110, DialogResult = DialogResult.Cancel };
+        private Button btnColor = new Button { Text = "Colour...", Left = 10, Top = 75, Width = 90 };
+        private Button btnOk = new Button { Text = "OK", Left = 130, Top = 110 };
+        private Button btnCancel = new Button { Text = "Cancel", Left = 215, Top = 110, DialogResult = DialogResult.Cancel };
 
         protected ConditionEditor(string title)
         {
