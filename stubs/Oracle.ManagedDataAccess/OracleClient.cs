@@ -128,7 +128,14 @@ namespace Oracle.ManagedDataAccess.Client
         public bool HasRows => inner.HasRows;
         public bool Read() => inner.Read();
         /// <summary>Numbers come without trailing zeros, as Oracle's NUMBER has none (0.00 reads as 0).</summary>
-        public object this[string name] => inner[name] is decimal d ? d / 1.000000000000000000000000000000000m : inner[name];
+        public object this[string name]
+        {
+            get
+            {
+                object value = inner[name];
+                return value is decimal d ? d / 1.000000000000000000000000000000000m : value;
+            }
+        }
         public void Dispose() => inner.Dispose();
     }
 
