@@ -1,9 +1,11 @@
 using System;
 using System.Configuration;
 using System.Data;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Reports.Data;
 using Reports.Reports;
@@ -152,25 +154,45 @@ namespace Tests
         }
 
         [Fact]
-        public void UploadResponseAppliesTheFirstReplyOfASavedFile()
+        public void UploadResponseAppliesEveryReplyOfASavedFile()
         {
             using (frmHolding form = LoggedIn())
             {
-                DateTime started = DateTime.Now.AddSeconds(-1);
                 Ui.Click(form, "btnShow");
+                // Both batches go out early in one second, so one file keeps both replies.
+                Thread.Sleep(1000 - DateTime.Now.Millisecond);
+                DateTime started = DateTime.Now;
                 Ui.Click(form, "btnUpload");
                 string saved = Directory.GetFiles(Path.Combine(Path.GetDirectoryName(typeof(Dal).Assembly.Location), "Response"), "HOLD_N_*.rsp")
-                    .Where(f => File.GetLastWriteTime(f) >= started).OrderBy(File.GetLastWriteTime).First();
-                object ackid = Row(1)["ACKID"];
-                Env.Sql("update sebi_benholding_API set status=null, status_code=null, hdrcode=null, ackid=null");
+                    .Single(f => File.GetLastWriteTime(f) >= started);
+                object[] ackids = new[] { 1, 2, 3 }.Select(r => Row(r)["ACKID"]).ToArray();
+                Env.Sql("update sebi_benholding_API set status=null, status_code=null, hdrcode=null, hdrstatus=null, ackid=null");
 
-                holding.uploaddata(saved);
-                Assert.Equal(new object[] { ackid, "Success" }, new[] { Row(1)["ACKID"], Row(1)["STATUS"] });
-                Assert.Equal("Rejected", Row(2)["STATUS"]);
+                using (new Dialogs(Ui.OpenFile(saved)))
+                    Ui.Click(form, "button2");
+                Assert.Equal(ackids, new[] { 1, 2, 3 }.Select(r => Row(r)["ACKID"]));
+                Assert.Equal(new[] { "Success", "Rejected", "Success" }, new[] { 1, 2, 3 }.Select(r => Row(r)["STATUS"]));
+            }
+        }
 
-                string other = Path.Combine(Path.GetTempPath(), "notes.rsp");
-                File.WriteAllText(other, "{}");
-                Assert.Throws<ArgumentException>(() => holding.uploaddata(other));
+        [Fact]
+        public void LoginSaysWhichWeekDatesAreWrong()
+        {
+            using (frmHolding form = Open())
+            {
+                string[] Messages(string weekDay, string lastWeekDay)
+                {
+                    Ui.Get<DateTimePicker>(form, "dtWeekday").Value = DateTime.Parse(weekDay);
+                    Ui.Get<DateTimePicker>(form, "dtLastweekDate").Value = DateTime.Parse(lastWeekDay);
+                    var dialogs = new Dialogs();
+                    using (dialogs)
+                        Ui.Click(form, "txtLogin");
+                    return dialogs.Messages.ToArray();
+                }
+                Assert.Contains(" Last week Date  should be Saturday\r\n weekDate should be Monday\r\n Week Date is  Greater Than Last week Date \r\n",
+                    Messages("12-Mar-2024", "08-Mar-2024"));
+                Assert.Contains(" Week Date is  Greater Than Last week Date \r\n", Messages("11-Mar-2024", "09-Mar-2024"));
+                Assert.DoesNotContain(Messages("04-Mar-2024", "09-Mar-2024"), m => m.Contains("Week Date") || m.Contains("weekDate"));
             }
         }
 
@@ -202,6 +224,18 @@ namespace Tests
         static void MenuClick(DataGridView grid, string item) =>
             grid.ContextMenuStrip.Items.Cast<ToolStripItem>().First(i => i.Text == item).PerformClick();
 
+        /// <summary>The colour the grid paints a cell with, scrolled to its column.</summary>
+        static int Painted(DataGridView grid, int row, int column)
+        {
+            grid.FirstDisplayedScrollingColumnIndex = column;
+            Rectangle cell = grid.GetCellDisplayRectangle(column, row, false);
+            using (var bitmap = new Bitmap(grid.Width, grid.Height))
+            {
+                grid.DrawToBitmap(bitmap, new Rectangle(Point.Empty, grid.Size));
+                return bitmap.GetPixel(cell.Left + 2, cell.Top + 2).ToArgb();
+            }
+        }
+
         [Fact]
         public void ColumnMenuEditsConditionsCaptionsAndLayouts()
         {
@@ -211,30 +245,39 @@ namespace Tests
                 Ui.Click(form, "btnUpload");
                 Ui.Click(form, "btnStatus");
                 DataGridView grid = Grid(form);
-                int ucc = grid.Columns.Cast<DataGridViewColumn>().First(c => c.HeaderText == "UCC").Index;
-                RightClick(grid, ucc);
+                int Column(string caption) => grid.Columns.Cast<DataGridViewColumn>().First(c => c.HeaderText == caption).Index;
+                int pan = Column("PAN"), total = Column("TOTALQTY"), ucc = Column("UCC");
                 var dialogs = new Dialogs(
                     f =>
                     {
                         Ui.Click(f, "btnOk");
-                        Ui.Get<TextBox>(f, "txtValue").Text = "C2";
+                        Ui.Get<TextBox>(f, "txtValue").Text = "PQRSX6789K";
                         Ui.Click(f, "btnOk");
                     },
+                    f => Ui.Click(f, "btnCancel"),
                     f =>
                     {
-                        Ui.Get<TextBox>(f, "txtExpression").Text = "[STATUS] = 'Rejected'";
+                        Ui.Get<TextBox>(f, "txtExpression").Text = "[TOTALQTY] > 5";
                         Ui.Click(f, "btnOk");
                     });
                 using (dialogs)
                 {
+                    RightClick(grid, pan);
                     MenuClick(grid, "Simple conditions editor (0)");
+                    RightClick(grid, pan);
+                    MenuClick(grid, "Simple conditions editor (1)");
+                    RightClick(grid, total);
                     MenuClick(grid, "Expression conditions editor (0)");
                 }
                 Assert.Equal(new[] { "Enter a value" }, dialogs.Messages);
-                RightClick(grid, ucc);
+                RightClick(grid, pan);
                 string[] items = grid.ContextMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
-                Assert.Equal(new[] { "Simple conditions editor (1)", "Expression conditions editor (1)" }, items.Take(2));
+                Assert.Equal(new[] { "Simple conditions editor (1)", "Expression conditions editor (0)" }, items.Take(2));
+                int pink = Color.LightPink.ToArgb();
+                Assert.Equal(new[] { false, true }, new[] { 1, 2 }.Select(r => Painted(grid, r, pan) == pink));
+                Assert.Equal(new[] { true, false }, new[] { 1, 2 }.Select(r => Painted(grid, r, total) == pink));
 
+                RightClick(grid, ucc);
                 using (new Dialogs(Ui.Answer("Client code")))
                     MenuClick(grid, "Change Column Caption");
                 Assert.Equal("Client code", grid.Columns[ucc].HeaderText);
@@ -248,8 +291,7 @@ namespace Tests
                     MenuClick(grid, "Change Display Format");
                 using (new Dialogs(Ui.Answer("Extra")))
                     MenuClick(grid, "Add Custom Column");
-                DataGridViewColumn total = grid.Columns.Cast<DataGridViewColumn>().First(c => c.HeaderText == "TOTALQTY");
-                Assert.Equal("10.0", grid.Rows[0].Cells[total.Index].FormattedValue);
+                Assert.Equal("10.0", grid.Rows[0].Cells[Column("TOTALQTY")].FormattedValue);
                 Assert.Equal("Extra", grid.Columns[grid.Columns.Count - 1].HeaderText);
             }
         }

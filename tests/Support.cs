@@ -113,6 +113,13 @@ namespace Tests
 
         public static string[] Lines(object form) => Get<ListBox>(form, "listBox1").Items.Cast<string>().ToArray();
 
+        /// <summary>Types a file's name into an open-file dialog and presses Open.</summary>
+        public static Action<Form> OpenFile(string file) => f =>
+        {
+            f.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+            f.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+        };
+
         /// <summary>Types into the first text box of an input box and presses OK.</summary>
         public static Action<Form> Answer(string text) => f =>
         {
@@ -142,11 +149,12 @@ namespace Tests
 
         void Tick(object sender, EventArgs e)
         {
-            seen.RemoveWhere(f => !f.Visible);
             foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
             {
                 if (!seen.Add(f))
                     continue;
+                // A dialog shown again (a reused editor) is answered again.
+                f.VisibleChanged += (s, a) => seen.Remove(f);
                 handled.Add(f);
                 if (f.GetType().Name == "MessageBoxForm")
                 {

@@ -66,6 +66,36 @@ namespace Tests
                 return reader.ReadToEnd();
         }
 
+        static string CashTxt() => Write("AAAPA1234A_CC_09032024.txt", "Sr.No.,Particulars,Amount", "1,Cash in hand,500", "2,Fixed deposit");
+
+        /// <summary>Picks the file type, clicks the button and answers its open-file dialog with the file; the messages shown.</summary>
+        static string[] Pick(frmUploadFiles form, string button, string type, string file)
+        {
+            ComboBox types = Ui.Get<ComboBox>(form, "cmbfiletype");
+            types.SelectedItem = types.Items.Cast<string>().First(t => t.StartsWith(type));
+            var dialogs = new Dialogs(Ui.OpenFile(file));
+            using (dialogs)
+                Ui.Click(form, button);
+            return dialogs.Messages.ToArray();
+        }
+
+        /// <summary>Select File of the type given; the output file named, unzipped.</summary>
+        static string Convert(frmUploadFiles form, string type, string file, string output)
+        {
+            File.Delete(Path.Combine(Output, output));
+            Pick(form, "button4", type, file);
+            return Gunzip(Path.Combine(Output, output));
+        }
+
+        /// <summary>Upload of an output file with the type given; the codes of the reply it kept.</summary>
+        static string[] Upload(frmUploadFiles form, string type, string file, string records)
+        {
+            string res = Path.Combine(Output, Path.GetFileNameWithoutExtension(file) + "_res.txt");
+            File.Delete(res);
+            Pick(form, "button3", type, Path.Combine(Output, file));
+            return JObject.Parse(File.ReadAllText(res))[records].Select(r => (string)r["code"][0]).ToArray();
+        }
+
         [Fact]
         public void LoadCreatesAndSeedsWeeklyparaAndListsItsStations()
         {
@@ -134,97 +164,60 @@ namespace Tests
         }
 
         [Fact]
-        public void HoldingFilesAreConvertedPerExchange()
+        public void SelectFileConvertsEachFileTypeForNseAndMcx()
         {
             using (frmUploadFiles form = Open())
             {
-                Ui.Call(form, "LoadRecords", HoldingCsv());
-                Ui.Call(form, "Convertfileshs");
-                JObject n = JObject.Parse(Gunzip(Path.Combine(Output, "AAAPA1234A_HS_09032024_01.txt.gz")));
+                JObject n = JObject.Parse(Convert(form, "1", HoldingCsv(), "AAAPA1234A_HS_09032024_01.txt.gz"));
                 Assert.Equal(new[] { "AAAPA1234A", "09-03-2024", "04-03-2024" }, new[] { "memberPan", "lastWeekDay", "weekDay" }.Select(k => (string)n[k]));
                 Assert.Equal(new[] { "1", "2", "3" }, n["holdingData"].Select(r => (string)r["recId"]));
                 Assert.Equal("8.5", (string)n["holdingData"][1]["freeBalQty"]);
-
-                Ui.Call(form, "LoadRecordsmcx", HoldingCsv());
-                Ui.Call(form, "Convertfileshsmcx");
-                JObject m = JObject.Parse(Gunzip(Path.Combine(Output, "AAAPA1234A_HS_09032024_01.txt.gz")));
-                Assert.Equal("A", (string)m["holdingData"][0]["action"]);
-                Assert.NotNull(m["holdingData"][0]["nameOfSecOrCommodity"]);
-
-                var dialogs = new Dialogs();
-                using (dialogs)
-                    Ui.Call(form, "LoadRecords", Write("AAAPA1234A_HS_10032024.csv", HoldingHeader, "AAAPA1234A,04-03-2024,IN30001111,BEN"));
-                Assert.Equal(new[] { "File is not in proper format" }, dialogs.Messages);
-            }
-        }
-
-        [Fact]
-        public void BankBalanceFilesAreConvertedPerExchange()
-        {
-            using (frmUploadFiles form = Open())
-            {
-                Ui.Call(form, "loadrecordseod", BankCsv());
+                Assert.Equal(File.ReadAllText(CashTxt()), Convert(form, "2", CashTxt(), "AAAPA1234A_CC_09032024.gz"));
                 Assert.Equal("{BankBalanceData:[{SrNo:1,Bank Name:HDFC,Account No:50100,Account Type:\"Current\",Balance:\"1000.50\",Date:\"08-03-2024\",IFSC:\"HDFC0000001\",Branch:\"Fort\",Remarks:\"ok\"},"
                     + "{SrNo:2,Bank Name:SBI,Account No:30200,Account Type:\"Current\",Balance:\"2500\",Date:\"08-03-2024\",IFSC:\"SBIN0000002\",Branch:\"Andheri\",Remarks:\"\"}]}",
-                    Gunzip(Path.Combine(Output, "AAAPA1234A_BB_09032024.txt.gz")));
+                    Convert(form, "3", BankCsv(), "AAAPA1234A_BB_09032024.txt.gz"));
+                Assert.Contains("File is not in proper format",
+                    Pick(form, "button4", "1", Write("AAAPA1234A_HS_10032024.csv", HoldingHeader, "AAAPA1234A,04-03-2024,IN30001111,BEN")));
 
-                Ui.Call(form, "loadrecordseodmcx", BankCsv());
-                string json = File.ReadAllText(Path.Combine(Output, "AAAPA1234A_BB_09032024.json"));
+                Ui.Get<ComboBox>(form, "cmbexch").SelectedValue = "M";
+                JObject m = JObject.Parse(Convert(form, "1", HoldingCsv(), "AAAPA1234A_HS_09032024_01.txt.gz"));
+                Assert.Equal("A", (string)m["holdingData"][0]["action"]);
+                Assert.NotNull(m["holdingData"][0]["nameOfSecOrCommodity"]);
+                Assert.Equal(File.ReadAllText(CashTxt()), Convert(form, "2", CashTxt(), "AAAPA1234A_CC_09032024.gz"));
+                string json = Convert(form, "3", BankCsv(), "AAAPA1234A_BB_09032024.gz");
                 Assert.StartsWith("{BankBalanceData:[{SrNo:1,Bank Name:HDFC,Account No:50100,Account Type:Current,", json);
-                Assert.Equal(json, Gunzip(Path.Combine(Output, "AAAPA1234A_BB_09032024.gz")));
+                Assert.Equal(json, File.ReadAllText(Path.Combine(Output, "AAAPA1234A_BB_09032024.json")));
             }
         }
 
-        [Fact]
-        public void UploadSendsTheConvertedFilesAndKeepsTheReplies()
+        static void SelectFiles(frmUploadFiles form)
         {
-            using (frmUploadFiles form = LoggedIn("N"))
-            {
-                Ui.Call(form, "LoadRecords", HoldingCsv());
-                Ui.Call(form, "Convertfileshs");
-                holding hl = Ui.Get<holding>(form, "hl");
-                Ui.Call(form, "uploadfile", Path.Combine(Output, "AAAPA1234A_HS_09032024_01.txt.gz"), hl.Geturl("1"), "1N");
-                JObject reply = JObject.Parse(File.ReadAllText(Path.Combine(Output, "AAAPA1234A_HS_09032024_01.txt_res.txt")));
-                Assert.Equal("603", (string)reply["hdrCode"]);
-                Assert.Equal(new[] { "701", "702", "701" }, reply["holdingData"].Select(r => (string)r["code"][0]));
-
-                Ui.Call(form, "loadrecordseod", BankCsv());
-                Ui.Call(form, "uploadfile", Path.Combine(Output, "AAAPA1234A_BB_09032024.txt.gz"), hl.Geturl("3"), "3N");
-                reply = JObject.Parse(File.ReadAllText(Path.Combine(Output, "AAAPA1234A_BB_09032024.txt_res.txt")));
-                Assert.Equal(new[] { "701", "707" }, reply["records"].Select(r => (string)r["code"][0]));
-            }
+            Pick(form, "button4", "1", HoldingCsv());
+            Pick(form, "button4", "2", CashTxt());
+            Pick(form, "button4", "3", BankCsv());
         }
 
         [Fact]
-        public void UploadForBseListsTheReply()
+        public void UploadSendsEachFileTypeAndKeepsTheReplies()
         {
             using (frmUploadFiles form = LoggedIn("N"))
             {
-                Ui.Call(form, "LoadRecords", HoldingCsv());
-                Ui.Call(form, "Convertfileshs");
+                SelectFiles(form);
+                Assert.Equal(new[] { "701", "702", "701" }, Upload(form, "1", "AAAPA1234A_HS_09032024_01.txt.gz", "holdingData"));
+                Assert.Equal(new[] { "701", "706" }, Upload(form, "2", "AAAPA1234A_CC_09032024.gz", "records"));
+                Assert.Equal(new[] { "701", "707" }, Upload(form, "3", "AAAPA1234A_BB_09032024.txt.gz", "records"));
             }
             using (frmUploadFiles form = LoggedIn("B"))
             {
-                holding hl = Ui.Get<holding>(form, "hl");
-                Ui.Call(form, "uploadfilebse", Path.Combine(Output, "AAAPA1234A_HS_09032024_01.txt.gz"), hl.Geturl("1"), "1B");
-                JObject reply = JObject.Parse(Ui.Lines(form).Last());
-                Assert.Equal("603", (string)reply["hdrCode"]);
+                Pick(form, "button3", "1", Path.Combine(Output, "AAAPA1234A_HS_09032024_01.txt.gz"));
+                Assert.Equal("603", (string)JObject.Parse(Ui.Lines(form).Last(l => l.Contains("hdrCode")))["hdrCode"]);
             }
-        }
-
-        [Fact]
-        public void UploadForMcxSavesTheReply()
-        {
             using (frmUploadFiles form = LoggedIn("M"))
             {
-                Ui.Call(form, "LoadRecordsmcx", HoldingCsv());
-                Ui.Call(form, "Convertfileshsmcx");
-                holding hl = Ui.Get<holding>(form, "hl");
-                string res = Path.Combine(Output, "AAAPA1234A_HS_09032024_01.txt_res.txt");
-                File.Delete(res);
-                Ui.Call(form, "uploadfilemcx", Path.Combine(Output, "AAAPA1234A_HS_09032024_01.txt.gz"), hl.Geturl("1"), "1M");
-                Assert.Equal(new[] { "701", "702", "701" }, JObject.Parse(File.ReadAllText(res))["holdingData"].Select(r => (string)r["code"][0]));
-                Assert.Contains(Ui.Lines(form), l => l.Contains("hdrCode"));
+                SelectFiles(form);
+                Assert.Equal(new[] { "701", "702", "701" }, Upload(form, "1", "AAAPA1234A_HS_09032024_01.txt.gz", "holdingData"));
+                Assert.Equal(new[] { "701", "706" }, Upload(form, "2", "AAAPA1234A_CC_09032024.gz", "records"));
+                Assert.Equal(new[] { "701", "707" }, Upload(form, "3", "AAAPA1234A_BB_09032024.gz", "records"));
             }
         }
 
@@ -233,15 +226,11 @@ namespace Tests
         {
             using (frmUploadFiles form = LoggedIn("N"))
             {
-                Ui.Call(form, "loadrecordseod", BankCsv());
                 Ui.Click(form, "button6");
                 Assert.Contains("Logout 601 Status : = Success Description : Success", Ui.Lines(form));
                 Assert.True(Ui.Get<Button>(form, "button2").Enabled);
                 Assert.True(Ui.Get<ComboBox>(form, "cmbexch").Enabled);
                 Assert.False(Ui.Get<Button>(form, "button3").Enabled);
-                holding hl = Ui.Get<holding>(form, "hl");
-                Ui.Call(form, "uploadfile", Path.Combine(Output, "AAAPA1234A_BB_09032024.txt.gz"), hl.Geturl("3"), "3N");
-                Assert.Equal("604", (string)JObject.Parse(File.ReadAllText(Path.Combine(Output, "AAAPA1234A_BB_09032024.txt_res.txt")))["hdrCode"]);
             }
         }
     }

@@ -168,7 +168,7 @@ namespace Reports.Data
         }
 
         /// <summary>
-        /// Applies a reply that Uploadrecords saved (a file named HOLD_exch_... or NILL_exch_...)
+        /// Applies the replies that Uploadrecords saved (a file named HOLD_exch_... or NILL_exch_...)
         /// to the statuses, as uploaddata() does for a live reply; any other file throws.
         /// </summary>
         public static void uploaddata(string file)
@@ -178,12 +178,16 @@ namespace Reports.Data
             {
                 throw new ArgumentException("Not a saved exchange reply: " + file);
             }
-            // The reply may stand twice in the file, so only the first JSON object is read.
+            // The file holds the replies of every batch sent that second, each written twice; all
+            // are applied in order, and a repeated reply only writes the same statuses again.
             JsonTextReader reader = new JsonTextReader(new StringReader(File.ReadAllText(file)));
             reader.SupportMultipleContent = true;
-            dynamic resp = JObject.Load(reader);
             List<Statusupdate> ls = null;
-            Statusupdates(resp, name[1], name[0] == "HOLD" ? "1" : "3", ref ls);
+            while (reader.Read())
+            {
+                dynamic resp = JObject.Load(reader);
+                Statusupdates(resp, name[1], name[0] == "HOLD" ? "1" : "3", ref ls);
+            }
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Columns;
@@ -68,8 +67,9 @@ namespace Reports.Reports
 
         public SimpleCondition() : base("Simple condition")
         {
-            cmbCondition.Items.AddRange(Enum.GetValues(typeof(FormatConditionEnum)).Cast<object>()
-                .Where(c => (FormatConditionEnum)c != FormatConditionEnum.None && (FormatConditionEnum)c != FormatConditionEnum.Expression).ToArray());
+            // One value to compare with, so no Between or NotBetween.
+            cmbCondition.Items.AddRange(new object[] { FormatConditionEnum.Equal, FormatConditionEnum.NotEqual, FormatConditionEnum.Less,
+                FormatConditionEnum.Greater, FormatConditionEnum.GreaterOrEqual, FormatConditionEnum.LessOrEqual });
             cmbCondition.SelectedIndex = 0;
             Controls.AddRange(new Control[] { cmbCondition, txtValue });
         }

@@ -6,12 +6,12 @@ using System.Drawing;
 
 namespace DevExpress.Utils
 {
-    public enum DefaultBoolean { Default, True, False }
-    public enum HorzAlignment { Default, Near, Center, Far }
-    public enum VertAlignment { Default, Top, Center, Bottom }
-    public enum WordWrap { Default, Wrap, NoWrap }
-    public enum FormatType { None, Numeric, DateTime, Custom }
-    public enum EditorShowMode { Default, MouseDown, MouseUp, Click, MouseDownFocused }
+    public enum DefaultBoolean { True }
+    public enum HorzAlignment { Center }
+    public enum VertAlignment { Center }
+    public enum WordWrap { Wrap }
+    public enum FormatType { None, Numeric }
+    public enum EditorShowMode { MouseUp }
 
     public class FormatInfo
     {
@@ -78,8 +78,8 @@ namespace DevExpress.Utils.Menu
 
 namespace DevExpress.Data
 {
-    public enum UnboundColumnType { Bound, Integer, Decimal, DateTime, String, Boolean, Object }
-    public enum SummaryItemType { None, Sum, Min, Max, Count, Average, Custom }
+    public enum UnboundColumnType { Decimal, String }
+    public enum SummaryItemType { None, Sum }
 }
 
 namespace DevExpress.XtraEditors

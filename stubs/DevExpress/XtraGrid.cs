@@ -1,10 +1,11 @@
 // Stand-in for the DevExpress XtraGrid: a GridControl that hosts a DataGridView and shows its
 // DataSource through the main view's columns (caption, order, visibility, display format, cell
-// font, filter), raises the events Reports handles and runs the column menu. Layouts are plain
-// XML; exports write the rows shown. Bands, format conditions, summaries and options are held
-// as set and not drawn. Nothing here is DevExpress code.
+// font, filter), raises the events Reports handles and runs the column menu. Format conditions
+// colour the cells that meet them. Layouts are plain XML; exports write the rows shown. Bands,
+// summaries and options are held as set and not drawn. Nothing here is DevExpress code.
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
@@ -54,7 +55,7 @@ namespace DevExpress.XtraGrid
         }
     }
 
-    public enum FormatConditionEnum { None, Equal, NotEqual, Between, NotBetween, Less, Greater, GreaterOrEqual, LessOrEqual, Expression }
+    public enum FormatConditionEnum { Equal, NotEqual, Less, Greater, GreaterOrEqual, LessOrEqual, Expression }
 
     public class StyleFormatCondition
     {
@@ -63,6 +64,44 @@ namespace DevExpress.XtraGrid
         public string Expression { get; set; }
         public object Value1 { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
+
+        /// <summary>
+        /// Whether the row meets the condition: the column's value compared with Value1, as numbers
+        /// when both read as numbers, else as text; or the expression passing as a row filter.
+        /// </summary>
+        internal bool Meets(DataRow row)
+        {
+            if (Condition == FormatConditionEnum.Expression)
+            {
+                try { return row.Table.Select(Expression).Contains(row); }
+                catch (InvalidExpressionException) { return false; }
+            }
+            string value = row.Table.Columns.Contains(Column.FieldName) ? Convert.ToString(row[Column.FieldName]) : "";
+            string other = Convert.ToString(Value1);
+            int order = decimal.TryParse(value, out decimal a) && decimal.TryParse(other, out decimal b)
+                ? a.CompareTo(b) : string.Compare(value, other, StringComparison.CurrentCulture);
+            switch (Condition)
+            {
+                case FormatConditionEnum.Equal: return order == 0;
+                case FormatConditionEnum.NotEqual: return order != 0;
+                case FormatConditionEnum.Less: return order < 0;
+                case FormatConditionEnum.Greater: return order > 0;
+                case FormatConditionEnum.GreaterOrEqual: return order >= 0;
+                default: return order <= 0;
+            }
+        }
+    }
+
+    /// <summary>A view's format conditions; adding one repaints the grid.</summary>
+    public class StyleFormatConditionCollection : Collection<StyleFormatCondition>
+    {
+        internal Action Changed;
+
+        protected override void InsertItem(int index, StyleFormatCondition item)
+        {
+            base.InsertItem(index, item);
+            Changed?.Invoke();
+        }
     }
 
     public class GridColumnSummaryItem
@@ -79,18 +118,16 @@ namespace DevExpress.XtraGrid
         {
             SummaryType = summaryType;
             FieldName = fieldName;
-            ShowInColumn = showInColumn;
             DisplayFormat = displayFormat;
             Tag = tag;
         }
-        public GridColumn ShowInColumn { get; }
     }
 }
 
 namespace DevExpress.XtraGrid.Columns
 {
-    public enum FixedStyle { None, Left, Right }
-    public enum FilterPopupMode { Default, List, CheckedList }
+    public enum FixedStyle { None, Left }
+    public enum FilterPopupMode { CheckedList }
 
     public class ColumnFilterInfo
     {
@@ -167,8 +204,8 @@ namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 
 namespace DevExpress.XtraGrid.Views.Grid
 {
-    public enum GridMenuType { User, Summary, Column, Group, Row }
-    [Flags] public enum ScrollStyleFlags { None = 0, LiveVertScroll = 1, LiveHorzScroll = 2 }
+    public enum GridMenuType { Column }
+    public enum ScrollStyleFlags { LiveHorzScroll }
 
     public class PopupMenuShowingEventArgs : EventArgs
     {
@@ -228,7 +265,11 @@ namespace DevExpress.XtraGrid.Views.Grid
     {
         GridControl grid;
 
-        public GridView() { Columns = new GridColumnCollection(this); }
+        public GridView()
+        {
+            Columns = new GridColumnCollection(this);
+            FormatConditions.Changed = () => grid?.Table.Invalidate();
+        }
 
         public event PopupMenuShowingEventHandler PopupMenuShowing;
         public event EventHandler StartSorting;
@@ -236,7 +277,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public event RowCellClickEventHandler RowCellClick;
 
         public GridColumnCollection Columns { get; }
-        public List<StyleFormatCondition> FormatConditions { get; } = new List<StyleFormatCondition>();
+        public StyleFormatConditionCollection FormatConditions { get; } = new StyleFormatConditionCollection();
         public List<GridGroupSummaryItem> GroupSummary { get; } = new List<GridGroupSummaryItem>();
         public OptionsLayoutGrid OptionsLayout { get; } = new OptionsLayoutGrid();
         public GridOptionsBehavior OptionsBehavior { get; } = new GridOptionsBehavior();
@@ -265,6 +306,13 @@ namespace DevExpress.XtraGrid.Views.Grid
                 {
                     if (e.Button == MouseButtons.Left) StartSorting?.Invoke(this, EventArgs.Empty);
                     if (e.Button == MouseButtons.Right) ShowColumnMenu((GridColumn)grid.Table.Columns[e.ColumnIndex].Tag);
+                };
+                grid.Table.CellFormatting += (s, e) =>
+                {
+                    if (e.RowIndex < 0 || e.ColumnIndex < 0) return;
+                    DataRow row = ((DataRowView)grid.Table.Rows[e.RowIndex].DataBoundItem).Row;
+                    StyleFormatCondition met = FormatConditions.FirstOrDefault(c => c.Column == grid.Table.Columns[e.ColumnIndex].Tag && c.Meets(row));
+                    if (met != null) e.CellStyle.BackColor = met.Appearance.BackColor;
                 };
             }
         }

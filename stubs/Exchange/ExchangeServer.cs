@@ -57,8 +57,6 @@ namespace ExchangeStub
             }) { IsBackground = true }.Start();
         }
 
-        public void Stop() => listener.Close();
-
         void Handle(HttpListenerContext ctx)
         {
             string[] path = ctx.Request.Url.AbsolutePath.Trim('/').Split('/');
