@@ -65,6 +65,9 @@ namespace DevExpress.XtraGrid
         public object Value1 { get; set; }
         public AppearanceObject Appearance { get; } = new AppearanceObject();
 
+        DataTable filtered;
+        HashSet<DataRow> passing;
+
         /// <summary>
         /// Whether the row meets the condition: the column's value compared with Value1, as numbers
         /// when both read as numbers, else as text; or the expression passing as a row filter.
@@ -73,8 +76,15 @@ namespace DevExpress.XtraGrid
         {
             if (Condition == FormatConditionEnum.Expression)
             {
-                try { return row.Table.Select(Expression).Contains(row); }
-                catch (InvalidExpressionException) { return false; }
+                // Every table shown is a fresh one that nothing edits, so it is filtered once, not
+                // once a painted cell.
+                if (filtered != row.Table)
+                {
+                    filtered = row.Table;
+                    try { passing = new HashSet<DataRow>(row.Table.Select(Expression)); }
+                    catch (InvalidExpressionException) { passing = new HashSet<DataRow>(); }
+                }
+                return passing.Contains(row);
             }
             string value = row.Table.Columns.Contains(Column.FieldName) ? Convert.ToString(row[Column.FieldName]) : "";
             string other = Convert.ToString(Value1);
