@@ -71,18 +71,21 @@ namespace Reports.Data
             // Every semicolon is stripped, including any inside string literals, because the
             // command text must hold a single statement.
             cm = cm.Replace(";", "");
-            // Each call opens a new connection through GetConnection(); it is closed here only
-            // when ExecuteNonQuery succeeds.
+            // Each call opens a new connection through GetConnection(); it is closed here whether
+            // or not ExecuteNonQuery succeeds, and a failure is logged and passed on to the caller.
             OracleCommand sqlcm = new OracleCommand(cm, GetConnection());
             try
             {
                 sqlcm.ExecuteNonQuery();
-                sqlcm.Connection.Close();
             }
             catch (Exception ex)
             {
                 LogWriter.WriteLog(ex);
-
+                throw;
+            }
+            finally
+            {
+                sqlcm.Connection.Close();
             }
 
         }
@@ -99,12 +102,15 @@ namespace Reports.Data
             try
             {
                 sqlcm.ExecuteNonQuery();
-                sqlcm.Connection.Close();
             }
             catch (Exception ex)
             {
                 LogWriter.WriteLog(ex);
-
+                throw;
+            }
+            finally
+            {
+                sqlcm.Connection.Close();
             }
         }
 
@@ -132,14 +138,14 @@ namespace Reports.Data
 
 
         /// <summary>
-        /// The caller owns the returned reader and its open connection; nothing here closes either.
+        /// The caller owns the returned reader; closing it closes its connection too.
         /// </summary>
         public static OracleDataReader GetReader(string cm)
         {
             cm = cm.Replace(";", "");
             OracleCommand sqlcm = new OracleCommand(cm, GetConnection());
 
-            return sqlcm.ExecuteReader();
+            return sqlcm.ExecuteReader(CommandBehavior.CloseConnection);
 
         }
 
@@ -211,6 +217,11 @@ namespace Reports.Data
 
                 LogWriter.WriteLog(sqlcm.SelectCommand.CommandText);
                 LogWriter.WriteLog(ex);
+            }
+            finally
+            {
+                // Fill leaves open a connection that was open before it, as this one is.
+                sqlcm.SelectCommand.Connection.Close();
             }
 
             // Named "table" to match the Fill call above.

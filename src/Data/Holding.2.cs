@@ -102,7 +102,7 @@ namespace Reports.Data
                     {
                         if (clMessage != null)
                             clMessage("Error : " + response.StatusCode.ToString());
-
+                        response.Close();
                     }
                 }
 
@@ -145,7 +145,7 @@ namespace Reports.Data
                     clMessage("Error No. : " + GetString(Myresult.hdrCode) + " Status : = " + GetString(Myresult.hrdStatus) + " Description : " + GetErrorDiscription(GetString(Myresult.hdrCode)));
 
 
-                else if (clMessage != null && strReturn.Contains("token"))
+                else if (strReturn.Contains("token"))
                 {
                     if (Exchange == "B" )                        
                     {

@@ -52,8 +52,8 @@ namespace Reports.Data
                 // bound array must have exactly lst.Count entries in the same order. Row i of each
                 // array together forms one record's values and key.
                 cmd.ArrayBindCount = lst.Count();
-                // A failed batch is only logged, not rethrown, so callers cannot tell whether any
-                // rows were updated.
+                // A failed batch is logged and rethrown, so callers see that the statuses were not
+                // saved; the connection is closed either way.
                 try
                 {
                     cmd.ExecuteNonQuery();
@@ -61,6 +61,11 @@ namespace Reports.Data
                 catch(Exception ex)
                 {
                     LogWriter.Log(ex);
+                    throw;
+                }
+                finally
+                {
+                    con.Close();
                 }
                
 

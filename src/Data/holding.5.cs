@@ -93,9 +93,14 @@ namespace Reports.Data
                     }
                     catch (Exception ex)
                     {
-                        clMessage("Error :" + ex.Message);
+                        // A reply that is not gzip is a failed upload, as a WebException is.
+                        if (clMessage != null)
+                            clMessage("Error :" + ex.Message);
+                        resp.Close();
+                        return "Error";
                     }
                 }
+                resp.Close();
 
                 holdresult = holdresult.Replace("hdrCode ", "hdrCode").Replace("hrdStatus ", "hrdStatus");
                 Logs.LogWriter.WriteFilelog(TYPE + "_" + Exchange + "_", holdresult);
@@ -120,14 +125,16 @@ namespace Reports.Data
             catch (WebException ex)
             {
                 holdresult = "Error";
-                clMessage("Error :" + ex.Message);
+                if (clMessage != null)
+                    clMessage("Error :" + ex.Message);
                 Logs.LogWriter.Log(ex);
             }
 
             catch (Exception ex)
             {
                 holdresult = "Error";
-                clMessage("Error :" + ex.Message);
+                if (clMessage != null)
+                    clMessage("Error :" + ex.Message);
 
                 throw ex;
             }

@@ -35,25 +35,28 @@ namespace Reports.Data
             // Doubling each single quote keeps the station code inside the SQL literal; a null
             // code becomes an empty string, so it matches no station rather than failing here.
             // Only the first matching row is read.
-            OracleDataReader rdr = Dal.GetReader("select * from holdingpara where stn_code='" + (stncode ?? "").Replace("'", "''") + "'");
-            // With no row for the station every field keeps its previous value (null on a fresh
-            // object), so the login request is built with null credentials and no error is raised.
-            if (rdr.Read())
+            // Disposing the reader closes its connection.
+            using (OracleDataReader rdr = Dal.GetReader("select * from holdingpara where stn_code='" + (stncode ?? "").Replace("'", "''") + "'"))
             {
-                _MemberId = rdr["member_id"].ToString();
-                _UserId = rdr["login_id"].ToString();
-                _Password = rdr["Password"].ToString();
-                _memberpan = rdr["memberpan"].ToString();
-                _loginurl = rdr["login"].ToString();
-                _holdingurl = rdr["HOLDINGUPLOAD"].ToString();
-                _nilholdingurl = rdr["NILUPLOAD"].ToString();
-                _logouturl = rdr["logout"].ToString();
-                hold.Version = rdr["Version"].ToString();
-                // BATCHSIZE must hold an integer; a null column turns into an empty string and
-                // Convert.ToInt32 throws a FormatException, which escapes the constructor.
-                hold.batchsize = Convert.ToInt32(rdr["BATCHSIZE"].ToString());
-                hold.key = rdr["ENCRYPTKEY"].ToString();
-                hold.Mempan = _memberpan;
+                // With no row for the station every field keeps its previous value (null on a fresh
+                // object), so the login request is built with null credentials and no error is raised.
+                if (rdr.Read())
+                {
+                    _MemberId = rdr["member_id"].ToString();
+                    _UserId = rdr["login_id"].ToString();
+                    _Password = rdr["Password"].ToString();
+                    _memberpan = rdr["memberpan"].ToString();
+                    _loginurl = rdr["login"].ToString();
+                    _holdingurl = rdr["HOLDINGUPLOAD"].ToString();
+                    _nilholdingurl = rdr["NILUPLOAD"].ToString();
+                    _logouturl = rdr["logout"].ToString();
+                    hold.Version = rdr["Version"].ToString();
+                    // BATCHSIZE must hold an integer; a null column turns into an empty string and
+                    // Convert.ToInt32 throws a FormatException, which escapes the constructor.
+                    hold.batchsize = Convert.ToInt32(rdr["BATCHSIZE"].ToString());
+                    hold.key = rdr["ENCRYPTKEY"].ToString();
+                    hold.Mempan = _memberpan;
+                }
             }
 
 
@@ -67,22 +70,24 @@ namespace Reports.Data
         private void getDatanew(String stncode)
         {
             // Quotes are escaped the same way as in getData.
-            OracleDataReader rdr = Dal.GetReader("select * from Weeklypara where stn_code='" + (stncode ?? "").Replace("'", "''") + "'");
-            if (rdr.Read())
+            using (OracleDataReader rdr = Dal.GetReader("select * from Weeklypara where stn_code='" + (stncode ?? "").Replace("'", "''") + "'"))
             {
-                _MemberId = rdr["member_id"].ToString();
-                _UserId = rdr["login_id"].ToString();
-                _Password = rdr["Password"].ToString();
-                _memberpan = rdr["memberpan"].ToString();
-                _loginurl = rdr["login"].ToString();
-                _holdingurl = rdr["HOLDINGUPLOAD"].ToString();
-                _cashncashurl = rdr["CASHUPLOAD"].ToString();
-                _eodbankurl = rdr["EODBANKBAL"].ToString();
-                _logouturl = rdr["logout"].ToString();
-                hold.Version = rdr["Version"].ToString();
-                hold.batchsize = Convert.ToInt32(rdr["BATCHSIZE"].ToString());
-                hold.key = rdr["ENCRYPTKEY"].ToString();
-                hold.Mempan = _memberpan;
+                if (rdr.Read())
+                {
+                    _MemberId = rdr["member_id"].ToString();
+                    _UserId = rdr["login_id"].ToString();
+                    _Password = rdr["Password"].ToString();
+                    _memberpan = rdr["memberpan"].ToString();
+                    _loginurl = rdr["login"].ToString();
+                    _holdingurl = rdr["HOLDINGUPLOAD"].ToString();
+                    _cashncashurl = rdr["CASHUPLOAD"].ToString();
+                    _eodbankurl = rdr["EODBANKBAL"].ToString();
+                    _logouturl = rdr["logout"].ToString();
+                    hold.Version = rdr["Version"].ToString();
+                    hold.batchsize = Convert.ToInt32(rdr["BATCHSIZE"].ToString());
+                    hold.key = rdr["ENCRYPTKEY"].ToString();
+                    hold.Mempan = _memberpan;
+                }
             }
 
 

@@ -168,12 +168,12 @@ namespace Reports.Data
         }
 
         /// <summary>
-        /// Applies the replies that Uploadrecords saved (a file named HOLD_exch_... or NILL_exch_...)
-        /// to the statuses, as uploaddata() does for a live reply; any other file throws.
+        /// Applies the replies that Uploadrecords saved (a file in a folder named HOLD_exch_... or
+        /// NILL_exch_...) to the statuses, as uploaddata() does for a live reply; any other file throws.
         /// </summary>
         public static void uploaddata(string file)
         {
-            string[] name = Path.GetFileName(file).Split('_');
+            string[] name = Path.GetFileName(Path.GetDirectoryName(file)).Split('_');
             if (name.Length < 3 || (name[0] != "HOLD" && name[0] != "NILL"))
             {
                 throw new ArgumentException("Not a saved exchange reply: " + file);

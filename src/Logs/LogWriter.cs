@@ -66,9 +66,9 @@ namespace Reports.Logs
 
         static string GetLogFileName()
         {
-            // "hh" is the 12-hour clock, so runs started at 09:15:00 and 21:15:00 on one day both
-            // map to 091500.log and append to the same file.
-            return GetLogPath() + "\\" + DateTime.Now.ToString("hhmmss") + ".log";
+            // "HH" is the 24-hour clock, so runs started at 09:15:00 and 21:15:00 on one day go to
+            // 091500.log and 211500.log.
+            return GetLogPath() + "\\" + DateTime.Now.ToString("HHmmss") + ".log";
         }
 
         static string GetFileNameResp(string prefix)
@@ -84,15 +84,14 @@ namespace Reports.Logs
             {
                 Directory.CreateDirectory(filepath);
             }
-            // No separator follows the date, so the date and time run together in the file name,
-            // e.g. prefix "X" gives "X05-03-2024" plus "101500.rsp", inside a folder of that dated
-            // name.
+            // The file is named by the time inside a folder named by the prefix and date, e.g.
+            // prefix "X" gives "X05-03-2024\101500.rsp".
             filepath = filepath + @"\" + prefix + DateTime.Now.ToString("dd-MM-yyyy");
             if (!Directory.Exists(filepath))
             {
                 Directory.CreateDirectory(filepath);
             }
-            string filename = filepath + DateTime.Now.ToString("hhmmss") + ".rsp";
+            string filename = filepath + @"\" + DateTime.Now.ToString("HHmmss") + ".rsp";
             return filename;
 
         }
@@ -129,7 +128,7 @@ namespace Reports.Logs
                 fs = File.Open(vsLogFileName, FileMode.Append, FileAccess.Write);
 
                 // sender.ToString() throws on a null sender, and a null ex throws too.
-                sLine = DateTime.Now.ToString("dd-MM-yyyy hh:mm:ss") + "            " + sender.ToString() + "                    " + ex.Message + "         " + ex.StackTrace + "\r\n";
+                sLine = DateTime.Now.ToString("dd-MM-yyyy HH:mm:ss") + "            " + sender.ToString() + "                    " + ex.Message + "         " + ex.StackTrace + "\r\n";
 
                 bt = Encoding.ASCII.GetBytes(sLine);
                 fs.Write(bt, 0, bt.Length);
@@ -149,7 +148,7 @@ namespace Reports.Logs
                 fs = File.Open(vsLogFileName, FileMode.Append, FileAccess.Write);
 
 
-                sLine = DateTime.Now.ToString("dd-MM-yyyy hh:mm:ss") + "   " + ex + "\r\n";
+                sLine = DateTime.Now.ToString("dd-MM-yyyy HH:mm:ss") + "   " + ex + "\r\n";
 
                 // ASCII encoding turns non-ASCII characters into '?'.
                 bt = Encoding.ASCII.GetBytes(sLine);
@@ -220,7 +219,7 @@ namespace Reports.Logs
                 fs = File.Open(vsLogFileName, FileMode.Append, FileAccess.Write);
 
 
-                sLine = DateTime.Now.ToString("dd-MM-yyyy hh:mm:ss") + "                    " + ex.Message + "         " + ex.StackTrace + "\r\n";
+                sLine = DateTime.Now.ToString("dd-MM-yyyy HH:mm:ss") + "                    " + ex.Message + "         " + ex.StackTrace + "\r\n";
 
                 bt = Encoding.ASCII.GetBytes(sLine);
                 fs.Write(bt, 0, bt.Length);

@@ -95,6 +95,7 @@ namespace Oracle.ManagedDataAccess.Client
         }
 
         public OracleDataReader ExecuteReader() => new OracleDataReader(Build(-1).ExecuteReader());
+        public OracleDataReader ExecuteReader(CommandBehavior behavior) => new OracleDataReader(Build(-1).ExecuteReader(behavior));
 
         internal NpgsqlCommand Build(int element)
         {
