@@ -358,7 +358,8 @@ namespace Reports.Reports
             {
                 SaveFileDialog fr = saveFileDialog1;
                 fr.DefaultExt = "xls";
-                fr.ShowDialog();
+                if (fr.ShowDialog() != DialogResult.OK)
+                    return;
                 // If the dialog returns no name, a fallback name relative to the working directory
                 // is used, so the export still writes a file.
                 if (string.IsNullOrEmpty(fr.FileName))
@@ -380,7 +381,8 @@ namespace Reports.Reports
             try { 
             SaveFileDialog fr = saveFileDialog1;
             fr.DefaultExt = "xlsx";
-            fr.ShowDialog();
+            if (fr.ShowDialog() != DialogResult.OK)
+                return;
             if (string.IsNullOrEmpty(fr.FileName))
             {
                 fr.FileName = "def.xlsx";
@@ -400,7 +402,8 @@ namespace Reports.Reports
             {
                 SaveFileDialog fr = saveFileDialog1;
                 fr.DefaultExt = "PDF";
-                fr.ShowDialog();
+                if (fr.ShowDialog() != DialogResult.OK)
+                    return;
                 if (string.IsNullOrEmpty(fr.FileName))
                 {
                     fr.FileName = "def.PDF";
@@ -433,7 +436,8 @@ namespace Reports.Reports
             {
                 SaveFileDialog fr = saveFileDialog1;
                 fr.DefaultExt = "rtf";
-                fr.ShowDialog();
+                if (fr.ShowDialog() != DialogResult.OK)
+                    return;
                 if (string.IsNullOrEmpty(fr.FileName))
                 {
                     fr.FileName = "def.rtf";
@@ -452,7 +456,8 @@ namespace Reports.Reports
             {
                 SaveFileDialog fr = saveFileDialog1;
                 fr.DefaultExt = "htm";
-                fr.ShowDialog();
+                if (fr.ShowDialog() != DialogResult.OK)
+                    return;
                 if (string.IsNullOrEmpty(fr.FileName))
                 {
                     fr.FileName = "def.htm";
@@ -471,7 +476,8 @@ namespace Reports.Reports
             {
                 SaveFileDialog fr = saveFileDialog1;
                 fr.DefaultExt = "txt";
-                fr.ShowDialog();
+                if (fr.ShowDialog() != DialogResult.OK)
+                    return;
                 if (string.IsNullOrEmpty(fr.FileName))
                 {
                     fr.FileName = "def.txt";
@@ -494,7 +500,8 @@ namespace Reports.Reports
         {
             try
             {
-                saveFileDialog1.ShowDialog();
+                if (saveFileDialog1.ShowDialog() != DialogResult.OK)
+                    return;
                 saveFileDialog1.AddExtension = true;
                 saveFileDialog1.DefaultExt = ".Xml";
                 if (saveFileDialog1.FileName == "")
@@ -534,7 +541,8 @@ namespace Reports.Reports
         {
             try
             {
-                openFileDialog1.ShowDialog();
+                if (openFileDialog1.ShowDialog() != DialogResult.OK)
+                    return;
                 openFileDialog1.AddExtension = true;
                 openFileDialog1.DefaultExt = ".Xml";
                 gridView.OptionsLayout.StoreAllOptions = true;
@@ -577,6 +585,9 @@ namespace Reports.Reports
                 if (Result != "")
                 {
                     DevExpress.XtraGrid.Columns.GridColumn gridColumn1 = gridView.Columns.AddVisible(Result);
+                    // A banded view shows a column only in a band: the new one joins the clicked
+                    // column's band.
+                    ((BandedGridColumn)gridColumn1).OwnerBand = ((BandedGridColumn)gridColumn).OwnerBand;
                     // The empty expression, together with ShowUnboundExpressionMenu, lets the user
                     // write the formula later from the column's own menu.
                     gridColumn1.UnboundExpression = "";
@@ -693,6 +704,7 @@ namespace Reports.Reports
                 if (Result != "")
                 {
                     DevExpress.XtraGrid.Columns.GridColumn gridColumn1 = gridView.Columns.AddVisible(Result);
+                    ((BandedGridColumn)gridColumn1).OwnerBand = ((BandedGridColumn)gridColumn).OwnerBand;
                     gridColumn1.UnboundExpression = "";
                     gridColumn1.UnboundType = DevExpress.Data.UnboundColumnType.String;
                     gridColumn1.ShowUnboundExpressionMenu = true;
@@ -742,26 +754,26 @@ namespace Reports.Reports
         void SetGridFont(object sender, EventArgs e)
         {
 
-            FontDialog font = new FontDialog();
-            
-
-            try
+            using (FontDialog font = new FontDialog())
             {
-                // A single font applies to the cells of every column. Header fonts are not
-                // changed.
-                if (font.ShowDialog() == DialogResult.OK)
+                try
                 {
-                    Font ff = font.Font;
-                    foreach (GridColumn item in gridView.Columns)
+                    // A single font applies to the cells of every column. Header fonts are not
+                    // changed.
+                    if (font.ShowDialog() == DialogResult.OK)
                     {
-                        item.Caption = item.Caption.Replace('_', ' ');
-                        item.AppearanceCell.Font = ff;
+                        Font ff = font.Font;
+                        foreach (GridColumn item in gridView.Columns)
+                        {
+                            item.Caption = item.Caption.Replace('_', ' ');
+                            item.AppearanceCell.Font = ff;
+                        }
                     }
                 }
-            }
-            catch (Exception ex)
-            {
-                global::Reports.Logs.LogWriter.WriteLog(ex.Message);
+                catch (Exception ex)
+                {
+                    global::Reports.Logs.LogWriter.WriteLog(ex.Message);
+                }
             }
 
         }
@@ -776,13 +788,14 @@ namespace Reports.Reports
             {
                 string Result = Microsoft.VisualBasic.Interaction.InputBox("Enter no of band  from left to freeze", "No of band to Freeze from left", "", 100, 100);
                 int clmno = 0;
-                if (gridView.Columns.Count<clmno)
-                {
-                    MessageBox.Show("Please Enter no less than no of column in grid view");
-                    return;
-                }
                 if (int.TryParse(Result, out clmno))
                 {
+                    // Checked once the number is read, against the bands that are fixed below.
+                    if (gridView.Bands.Count<clmno)
+                    {
+                        MessageBox.Show("Please Enter no less than no of column in grid view");
+                        return;
+                    }
                     foreach (var item in gridView.Bands)
                     {
                         (item as GridBand).Fixed = DevExpress.XtraGrid.Columns.FixedStyle.None;
@@ -793,8 +806,7 @@ namespace Reports.Reports
                     {
                         return;
                     }
-                    // The first clmno bands from the left are fixed. Bands[clml] throws if clmno
-                    // is larger than the band count, and that error is caught and logged below.
+                    // The first clmno bands from the left are fixed.
                     for (int clml = 0; clml < clmno; clml++)
                     {
                         gridView.Bands[clml].Fixed = DevExpress.XtraGrid.Columns.FixedStyle.Left;
@@ -821,6 +833,9 @@ namespace Reports.Reports
         void ChangeDisplayFormat(object sender, EventArgs e)
         {
             string Result = Microsoft.VisualBasic.Interaction.InputBox("Display Format", "Display Format", "", 50, 50);
+            // A cancelled or blank box changes nothing, as in the other handlers.
+            if (Result == "")
+                return;
             foreach (GridColumn item in gridView.Columns)
             {
                 if (item.DisplayFormat.FormatType == DevExpress.Utils.FormatType.Numeric)

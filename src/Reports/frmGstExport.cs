@@ -178,7 +178,16 @@ namespace Reports.Reports
                 // today's date. An earlier export of the same day for the same number is replaced.
                 if (File.Exists("WEBGST_" + cmbregno.SelectedItem.ToString() + "_" + DateTime.Now.ToString("dd_MM_yyyy") + ".xlsx"))
                 {
-                    File.Delete("WEBGST_" + cmbregno.SelectedItem.ToString() + "_" + DateTime.Now.ToString("dd_MM_yyyy") + ".xlsx");
+                    // A file still open in a spreadsheet program cannot be replaced.
+                    try
+                    {
+                        File.Delete("WEBGST_" + cmbregno.SelectedItem.ToString() + "_" + DateTime.Now.ToString("dd_MM_yyyy") + ".xlsx");
+                    }
+                    catch (IOException ex)
+                    {
+                        MessageBox.Show(ex.Message);
+                        return;
+                    }
                 }
                 File.Copy("WEBGSTTemplate.xlsx", "WEBGST_" + cmbregno.SelectedItem.ToString() + "_" + DateTime.Now.ToString("dd_MM_yyyy") + ".xlsx");
                 FileInfo file = new FileInfo("WEBGST_" + cmbregno.SelectedItem.ToString() + "_" + DateTime.Now.ToString("dd_MM_yyyy") + ".xlsx");
@@ -276,6 +285,12 @@ namespace Reports.Reports
 
         private void button1_Click(object sender, EventArgs e)
         {
+            // With no invoices or registrations the combos have nothing selected.
+            if (cmbDate.SelectedItem == null || cmbDateTo.SelectedItem == null || cmbregno.SelectedItem == null)
+            {
+                MessageBox.Show("Record not Exists");
+                return;
+            }
             writeexcelsale();
         }
     }

@@ -88,7 +88,8 @@ namespace Reports.Reports
         {
             try
             {
-                ValidateForm();
+                if (!ValidateForm())
+                    return;
                 hl = new Data.holding(exch);
                 hl.clMessage += Hl_clMessage;
                 hl.GetLogin();
@@ -129,16 +130,16 @@ namespace Reports.Reports
             }));
 
         }
-        private void ValidateForm()
+        private bool ValidateForm()
         {
             string result = string.Empty;
-            // Compares the day name under the current culture. If the UI culture is not English,
-            // "dddd" gives a localized name and this check always fails.
-            if (dtLastweekDate.Value.ToString("dddd").ToUpper() != "SATURDAY")
+            // Compares the day name under the invariant culture, so it reads the same whatever the
+            // UI culture is.
+            if (dtLastweekDate.Value.ToString("dddd", provider).ToUpper() != "SATURDAY")
             {
                 result += " Last week Date  should be Saturday\r\n";
             }
-            if (dtWeekday.Value.ToString("dddd").ToUpper() != "MONDAY")
+            if (dtWeekday.Value.ToString("dddd", provider).ToUpper() != "MONDAY")
             {
                 result += " weekDate should be Monday\r\n";
             }
@@ -146,14 +147,14 @@ namespace Reports.Reports
             {
                 result += " Week Date is  Greater Than Last week Date \r\n";
             }
-            // Only shows the message. The return leaves just this method, so GetLogin and
-            // LoadRecords keep going even when the dates are invalid.
+            // Shows the message and returns false, so GetLogin and LoadRecords stop when the dates
+            // are invalid.
             if (result != string.Empty)
             {
                 MessageBox.Show(result);
-                return;
+                return false;
             }
-
+            return true;
         }
 
         /// <summary>
@@ -212,7 +213,8 @@ namespace Reports.Reports
 
         private void LoadRecords()
         {
-            ValidateForm();
+            if (!ValidateForm())
+                return;
             try
             {
                 DataTable dt = null;
@@ -222,13 +224,13 @@ namespace Reports.Reports
                     // already marked SUCCESS, so rows that uploaded earlier are left out. Sorting
                     // by holddate first keeps each date's rows together while they are batched
                     // below.
-                    string Query = $@"SELECT dpcode||dpaccountno demat ,actype,nvl(shortcode,clientcd) shortcode,clientname,itaxno ,isincode, sectype series,  to_char(pledgeqty,'9999999999990D999') pledgeqty , to_char(freeqty,'9999999999990D999') freeqty, to_char(totalqty,'9999999999990D999') totalqty, to_char(holddate,'dd-MM-yyyy') holddate, scripcd,action,recid FROM sebi_benholding_API  WHERE  holddate BETWEEN '{dtWeekday.Value.ToString("dd-MMM-yyyy")}' AND '{dtLastweekDate.Value.ToString("dd-MMM-yyyy")}' and totalqty <> 0 and length(itaxno)=10 and exch='{SqlText(cmbexch.SelectedValue)}' and rectype='{SqlText(rectype)}' and upper(nvl(status,'XX'))!='SUCCESS'   order by holddate, 1,2,3,4,5";
+                    string Query = $@"SELECT dpcode||dpaccountno demat ,actype,nvl(shortcode,clientcd) shortcode,clientname,itaxno ,isincode, sectype series,  to_char(pledgeqty,'9999999999990D999') pledgeqty , to_char(freeqty,'9999999999990D999') freeqty, to_char(totalqty,'9999999999990D999') totalqty, to_char(holddate,'dd-MM-yyyy') holddate, scripcd,action,recid FROM sebi_benholding_API  WHERE  holddate BETWEEN '{dtWeekday.Value.ToString("dd-MMM-yyyy", provider)}' AND '{dtLastweekDate.Value.ToString("dd-MMM-yyyy", provider)}' and totalqty <> 0 and length(itaxno)=10 and exch='{SqlText(cmbexch.SelectedValue)}' and rectype='{SqlText(rectype)}' and upper(nvl(status,'XX'))!='SUCCESS'   order by holddate, 1,2,3,4,5";
 
                     dt = Dal.getTable(Query);
                 }
                 else if (rbC.Checked)
                 {
-                    string Query = $@"SELECT nvl(shortcode,clientcd) shortcode,itaxno , to_char(holddate,'dd-MM-yyyy') holddate, action,recid FROM sebi_benholding_API  WHERE  holddate BETWEEN '{dtWeekday.Value.ToString("dd-MMM-yyyy")}' AND '{dtLastweekDate.Value.ToString("dd-MMM-yyyy")}' and length(itaxno)=10 and exch='{SqlText(cmbexch.SelectedValue)}' and rectype='{SqlText(rectype)}' and upper(nvl(status,'XX'))!='SUCCESS' ";
+                    string Query = $@"SELECT nvl(shortcode,clientcd) shortcode,itaxno , to_char(holddate,'dd-MM-yyyy') holddate, action,recid FROM sebi_benholding_API  WHERE  holddate BETWEEN '{dtWeekday.Value.ToString("dd-MMM-yyyy", provider)}' AND '{dtLastweekDate.Value.ToString("dd-MMM-yyyy", provider)}' and length(itaxno)=10 and exch='{SqlText(cmbexch.SelectedValue)}' and rectype='{SqlText(rectype)}' and upper(nvl(status,'XX'))!='SUCCESS' ";
                     dt = Dal.getTable(Query);
                 }
                 if (dt.Rows.Count > 0)
@@ -374,6 +376,8 @@ namespace Reports.Reports
                 }
                 else
                 {
+                    // The batches of an earlier Show are dropped, so Upload cannot send them again.
+                    if (rbC.Checked) hold.hn1?.Clear(); else hold.hs1?.Clear();
                     MessageBox.Show("Record not Exists");
                 }
             }
@@ -382,6 +386,7 @@ namespace Reports.Reports
                 // If the load fails partway, Upload stays disabled, so a batch set that is only
                 // half built is never sent.
                 LogWriter.Log(ex);
+                MessageBox.Show(ex.Message);
                 btnUpload.Enabled = false;
                 return;
             }
@@ -402,11 +407,11 @@ namespace Reports.Reports
                 // Shows only rows with an ackid, that is rows already sent, whatever their status.
                 // The HDRCODE and STATUS_CODE columns it returns are the ones
                 // gridView1_RowCellClick reads.
-                query = $@"SELECT RECID, to_char(HoldDate,'dd-MON-yyyy') HoldDate,dpcode||dpaccountno DEMAT,actype AccountType,nvl(shortcode,clientcd) UCC,ClientName,itaxno PAN,isincode ISIN,SECTYPE SecurityType,pledgeqty TotalPldgQty, freeqty FreeBalQty, Totalqty,Action, status, status_code , hdrcode, hdrstatus, ackid from sebi_benholding_api  WHERE  holddate BETWEEN '{dtWeekday.Value.ToString("dd-MMM-yyyy")}' AND '{dtLastweekDate.Value.ToString("dd-MMM-yyyy")}' and totalqty <> 0 and length(itaxno)=10  and ackid is not null and exch='{SqlText(cmbexch.SelectedValue)}' and rectype='{SqlText(rectype)}'  order by holddate, 1,2,3,4,5";
+                query = $@"SELECT RECID, to_char(HoldDate,'dd-MON-yyyy') HoldDate,dpcode||dpaccountno DEMAT,actype AccountType,nvl(shortcode,clientcd) UCC,ClientName,itaxno PAN,isincode ISIN,SECTYPE SecurityType,pledgeqty TotalPldgQty, freeqty FreeBalQty, Totalqty,Action, status, status_code , hdrcode, hdrstatus, ackid from sebi_benholding_api  WHERE  holddate BETWEEN '{dtWeekday.Value.ToString("dd-MMM-yyyy", provider)}' AND '{dtLastweekDate.Value.ToString("dd-MMM-yyyy", provider)}' and totalqty <> 0 and length(itaxno)=10  and ackid is not null and exch='{SqlText(cmbexch.SelectedValue)}' and rectype='{SqlText(rectype)}'  order by holddate, 1,2,3,4,5";
             }
             else if (rbC.Checked)
             {
-                query = $@"SELECT RECID, to_char(HoldDate,'dd-MON-yyyy') HoldDate,nvl(shortcode,clientcd) UCC,Action, status, status_code , hdrcode, hdrstatus, ackid from sebi_benholding_api  WHERE  holddate BETWEEN '{dtWeekday.Value.ToString("dd-MMM-yyyy")}' AND '{dtLastweekDate.Value.ToString("dd-MMM-yyyy")}'  and length(itaxno)=10  and ackid is not null and exch='{SqlText(cmbexch.SelectedValue)}' and rectype='{SqlText(rectype)}'  order by holddate, 1,2,3,4,5";
+                query = $@"SELECT RECID, to_char(HoldDate,'dd-MON-yyyy') HoldDate,nvl(shortcode,clientcd) UCC,Action, status, status_code , hdrcode, hdrstatus, ackid from sebi_benholding_api  WHERE  holddate BETWEEN '{dtWeekday.Value.ToString("dd-MMM-yyyy", provider)}' AND '{dtLastweekDate.Value.ToString("dd-MMM-yyyy", provider)}'  and length(itaxno)=10  and ackid is not null and exch='{SqlText(cmbexch.SelectedValue)}' and rectype='{SqlText(rectype)}'  order by holddate, 1,2,3,4,5";
             }
 
 
@@ -489,8 +494,12 @@ namespace Reports.Reports
         {
             e.DrawBackground();
             e.DrawFocusRectangle();
-            e.Graphics.DrawString(listBox1.Items[e.Index].ToString(),
-              e.Font, new SolidBrush(e.ForeColor), e.Bounds);
+            // An empty list is drawn with index -1: there is no text to draw.
+            if (e.Index < 0)
+                return;
+            using (SolidBrush brush = new SolidBrush(e.ForeColor))
+                e.Graphics.DrawString(listBox1.Items[e.Index].ToString(),
+                  e.Font, brush, e.Bounds);
         }
 
         private void gridView1_RowClick(object sender, DevExpress.XtraGrid.Views.Grid.RowClickEventArgs e)

@@ -351,7 +351,8 @@ namespace Reports.Reports
             {
                 case "1N":
                     Cursor.Current = Cursors.WaitCursor;
-                    LoadRecords(txtpath.Text);
+                    if (!LoadRecords(txtpath.Text))
+                        break;
                     Convertfileshs();
                     MessageBox.Show("files converted " + txtpath.Text);
                     lbmsg("files converted " + txtpath.Text);
@@ -371,14 +372,16 @@ namespace Reports.Reports
                     break;
                 case "3N":
                     Cursor.Current = Cursors.WaitCursor;
-                    loadrecordseod(txtpath.Text);
+                    if (!loadrecordseod(txtpath.Text))
+                        break;
                     MessageBox.Show("files converted " + txtpath.Text);
                     lbmsg("files converted " + txtpath.Text);
                     Cursor.Current = Cursors.Default;
                     break;
                 case "1M":
                     Cursor.Current = Cursors.WaitCursor;
-                    LoadRecordsmcx(txtpath.Text);
+                    if (!LoadRecordsmcx(txtpath.Text))
+                        break;
                     Convertfileshsmcx();
                     MessageBox.Show("files converted " + txtpath.Text);
                     lbmsg("files converted " + txtpath.Text);
@@ -396,7 +399,8 @@ namespace Reports.Reports
                     break;
                 case "3M":
                     Cursor.Current = Cursors.WaitCursor;
-                    loadrecordseodmcx(txtpath.Text);
+                    if (!loadrecordseodmcx(txtpath.Text))
+                        break;
                     MessageBox.Show("files converted " + txtpath.Text);
                     lbmsg("files converted " + txtpath.Text);
                     Cursor.Current = Cursors.Default;
@@ -404,7 +408,10 @@ namespace Reports.Reports
             }
         }
 
-        void LoadRecords(string filename)
+        /// <summary>
+        /// False when the file could not be read whole; nothing is then to be converted.
+        /// </summary>
+        bool LoadRecords(string filename)
         {
             try
             {
@@ -478,10 +485,9 @@ namespace Reports.Reports
                         }
                         else
                         {
-                            // The return ends only this method. The caller still runs the
-                            // conversion on the rows read so far.
+                            // The caller converts nothing of a file that is not read whole.
                             MessageBox.Show("File is not in proper format");
-                            return;
+                            return false;
                         }
                     }
                 }
@@ -489,14 +495,16 @@ namespace Reports.Reports
             catch (Exception ex)
             {
                 LogWriter.Log(ex);
+                MessageBox.Show(ex.Message);
                 button3.Enabled = false;
+                return false;
             }
-            // This is reached after the catch too. The upload button ends enabled unless the
-            // format check returned early.
-            button3.Enabled = true;
+            // Uploading needs a login as well as the file.
+            button3.Enabled = hl != null && hl.IsLogin;
+            return true;
         }
 
-        void LoadRecordsmcx(string filename)
+        bool LoadRecordsmcx(string filename)
         {
             try
             {
@@ -560,7 +568,7 @@ namespace Reports.Reports
                         else
                         {
                             MessageBox.Show("File is not in proper format");
-                            return;
+                            return false;
                         }
                     }
                 }
@@ -568,11 +576,14 @@ namespace Reports.Reports
             catch (Exception ex)
             {
                 LogWriter.Log(ex);
+                MessageBox.Show(ex.Message);
                 button3.Enabled = false;
+                return false;
             }
-            button3.Enabled = true;
+            button3.Enabled = hl != null && hl.IsLogin;
+            return true;
         }
-        void loadrecordseod(string filename)
+        bool loadrecordseod(string filename)
         {
             string[] allLines = File.ReadAllLines(filename);
             Boolean fs = true;
@@ -592,9 +603,9 @@ namespace Reports.Reports
                 else
                 {
                     
-                    // The count checked is the header's, not the row's. A data line with fewer
-                    // than nine fields throws on indexing, and extra fields are ignored.
-                    if (cols.Length == 9)
+                    // The header and the row must both have nine fields; extra fields in a row are
+                    // ignored.
+                    if (cols.Length == 9 && line.Split(',').Length >= 9)
                     {
                         Dictionary<string ,string > dd= new Dictionary<string, string>();
                         var values = line.Split(',');
@@ -614,7 +625,7 @@ namespace Reports.Reports
                     else
                     {
                         MessageBox.Show("File is not in proper format");
-                        return;
+                        return false;
                     }
                 }
             }
@@ -630,8 +641,9 @@ namespace Reports.Reports
             byte[] writedata = (Zip(JsonConvert.SerializeObject(bd).Replace("\"", "").Replace("\\", "\"")));
             fst.Write(writedata, 0, writedata.Length);
             fst.Close();
+            return true;
         }
-        void loadrecordseodmcx(string filename)
+        bool loadrecordseodmcx(string filename)
         {
             string[] allLines = File.ReadAllLines(filename);
             Boolean fs = true;
@@ -649,7 +661,7 @@ namespace Reports.Reports
                 else
                 {
 
-                    if (cols.Length == 9)
+                    if (cols.Length == 9 && line.Split(',').Length >= 9)
                     {
                         Dictionary<string, string> dd = new Dictionary<string, string>();
                         var values = line.Split(',');
@@ -667,7 +679,7 @@ namespace Reports.Reports
                     else
                     {
                         MessageBox.Show("File is not in proper format");
-                        return;
+                        return false;
                     }
                 }
             }
@@ -701,7 +713,7 @@ namespace Reports.Reports
                     }
                 }
             }
-
+            return true;
         }
 
 
@@ -715,7 +727,11 @@ namespace Reports.Reports
         {
             e.DrawBackground();
             e.DrawFocusRectangle();
-            e.Graphics.DrawString(listBox1.Items[e.Index].ToString(), e.Font, new SolidBrush(e.ForeColor), e.Bounds);
+            // An empty list is drawn with index -1: there is no text to draw.
+            if (e.Index < 0)
+                return;
+            using (SolidBrush brush = new SolidBrush(e.ForeColor))
+                e.Graphics.DrawString(listBox1.Items[e.Index].ToString(), e.Font, brush, e.Bounds);
         }
 
         private void listBox1_MeasureItem(object sender, MeasureItemEventArgs e)
@@ -738,7 +754,7 @@ namespace Reports.Reports
                 return;
             }
             // The inputs stay disabled for the whole synchronous upload and are re-enabled at the
-            // end of the method.
+            // end of the method, also when the upload fails.
             button3.Enabled = false;
             cmbfiletype.Enabled = false;
             txtpath.Enabled = false;
@@ -748,75 +764,82 @@ namespace Reports.Reports
             // octet-stream.
             string typ = string.Concat(cmbfiletype.Text.Substring(0, 1), cmbexch.SelectedValue);
 
-            switch (typ)
+            try
             {
-                case "1N":
-                    Cursor.Current = Cursors.WaitCursor;
-                    uploadfile(ofd.FileName, hl.Geturl("1"), string.Concat(cmbfiletype.Text.Substring(0, 1), cmbexch.SelectedValue));
-                    MessageBox.Show("files Uploded" + ofd.FileName);
-                    lbmsg("files Uploded" + ofd.FileName);
-                    Cursor.Current = Cursors.Default;
-                    break;
-                case "2N":
-                    Cursor.Current = Cursors.WaitCursor;
-                    uploadfile(ofd.FileName, hl.Geturl("2"), string.Concat(cmbfiletype.Text.Substring(0, 1), cmbexch.SelectedValue));
-                    MessageBox.Show("files Uploded" + ofd.FileName);
-                    lbmsg("files Uploded" + ofd.FileName);
-                    Cursor.Current = Cursors.Default;
-                    break;
-                case "3N":
-                    Cursor.Current = Cursors.WaitCursor;
-                    uploadfile(ofd.FileName, hl.Geturl("3"), string.Concat(cmbfiletype.Text.Substring(0, 1), cmbexch.SelectedValue));
-                    MessageBox.Show("files Uploded" + ofd.FileName);
-                    lbmsg("files Uploded" + ofd.FileName);
-                    Cursor.Current = Cursors.Default;
-                    break;
+                switch (typ)
+                {
+                    case "1N":
+                        Cursor.Current = Cursors.WaitCursor;
+                        uploadfile(ofd.FileName, hl.Geturl("1"), string.Concat(cmbfiletype.Text.Substring(0, 1), cmbexch.SelectedValue));
+                        MessageBox.Show("files Uploded" + ofd.FileName);
+                        lbmsg("files Uploded" + ofd.FileName);
+                        Cursor.Current = Cursors.Default;
+                        break;
+                    case "2N":
+                        Cursor.Current = Cursors.WaitCursor;
+                        uploadfile(ofd.FileName, hl.Geturl("2"), string.Concat(cmbfiletype.Text.Substring(0, 1), cmbexch.SelectedValue));
+                        MessageBox.Show("files Uploded" + ofd.FileName);
+                        lbmsg("files Uploded" + ofd.FileName);
+                        Cursor.Current = Cursors.Default;
+                        break;
+                    case "3N":
+                        Cursor.Current = Cursors.WaitCursor;
+                        uploadfile(ofd.FileName, hl.Geturl("3"), string.Concat(cmbfiletype.Text.Substring(0, 1), cmbexch.SelectedValue));
+                        MessageBox.Show("files Uploded" + ofd.FileName);
+                        lbmsg("files Uploded" + ofd.FileName);
+                        Cursor.Current = Cursors.Default;
+                        break;
 
-                case "1B":
-                    Cursor.Current = Cursors.WaitCursor;
-                    uploadfilebse(ofd.FileName, hl.Geturl("1"), string.Concat(cmbfiletype.Text.Substring(0, 1), cmbexch.SelectedValue));
-                    MessageBox.Show("files Uploded" + ofd.FileName);
-                    lbmsg("files Uploded" + ofd.FileName);
-                    Cursor.Current = Cursors.Default;
-                    break;
-                case "2B":
-                    Cursor.Current = Cursors.WaitCursor;
-                    uploadfilebse(ofd.FileName, hl.Geturl("2"), string.Concat(cmbfiletype.Text.Substring(0, 1), cmbexch.SelectedValue));
-                    MessageBox.Show("files Uploded" + ofd.FileName);
-                    lbmsg("files Uploded" + ofd.FileName);
-                    Cursor.Current = Cursors.Default;
-                    break;
-                case "3B":
-                    Cursor.Current = Cursors.WaitCursor;
-                    uploadfilebse(ofd.FileName, hl.Geturl("3"), string.Concat(cmbfiletype.Text.Substring(0, 1), cmbexch.SelectedValue));
-                    MessageBox.Show("files Uploded" + ofd.FileName);
-                    lbmsg("files Uploded" + ofd.FileName);
-                    Cursor.Current = Cursors.Default;
-                    break;
+                    case "1B":
+                        Cursor.Current = Cursors.WaitCursor;
+                        uploadfilebse(ofd.FileName, hl.Geturl("1"), string.Concat(cmbfiletype.Text.Substring(0, 1), cmbexch.SelectedValue));
+                        MessageBox.Show("files Uploded" + ofd.FileName);
+                        lbmsg("files Uploded" + ofd.FileName);
+                        Cursor.Current = Cursors.Default;
+                        break;
+                    case "2B":
+                        Cursor.Current = Cursors.WaitCursor;
+                        uploadfilebse(ofd.FileName, hl.Geturl("2"), string.Concat(cmbfiletype.Text.Substring(0, 1), cmbexch.SelectedValue));
+                        MessageBox.Show("files Uploded" + ofd.FileName);
+                        lbmsg("files Uploded" + ofd.FileName);
+                        Cursor.Current = Cursors.Default;
+                        break;
+                    case "3B":
+                        Cursor.Current = Cursors.WaitCursor;
+                        uploadfilebse(ofd.FileName, hl.Geturl("3"), string.Concat(cmbfiletype.Text.Substring(0, 1), cmbexch.SelectedValue));
+                        MessageBox.Show("files Uploded" + ofd.FileName);
+                        lbmsg("files Uploded" + ofd.FileName);
+                        Cursor.Current = Cursors.Default;
+                        break;
 
 
-                case "1M":
-                    Cursor.Current = Cursors.WaitCursor;
-                    uploadfilemcx(ofd.FileName, hl.Geturl("1"), string.Concat(cmbfiletype.Text.Substring(0, 1), cmbexch.SelectedValue));
-                    MessageBox.Show("files Uploded" + ofd.FileName);
-                    lbmsg("files Uploded" + ofd.FileName);
-                    Cursor.Current = Cursors.Default;
-                    break;
-                case "2M":
-                    Cursor.Current = Cursors.WaitCursor;
-                    uploadfilemcx(ofd.FileName, hl.Geturl("2"), string.Concat(cmbfiletype.Text.Substring(0, 1), cmbexch.SelectedValue));
-                    MessageBox.Show("files Uploded" + ofd.FileName);
-                    lbmsg("files Uploded" + ofd.FileName);
-                    Cursor.Current = Cursors.Default;
-                    break;
-                case "3M":
-                    Cursor.Current = Cursors.WaitCursor;
-                    uploadfilemcxbank(ofd.FileName, hl.Geturl("3"), string.Concat(cmbfiletype.Text.Substring(0, 1), cmbexch.SelectedValue));
-                    MessageBox.Show("files Uploded" + ofd.FileName);
-                    lbmsg("files Uploded" + ofd.FileName);
-                    Cursor.Current = Cursors.Default;
-                    break;
+                    case "1M":
+                        Cursor.Current = Cursors.WaitCursor;
+                        uploadfilemcx(ofd.FileName, hl.Geturl("1"), string.Concat(cmbfiletype.Text.Substring(0, 1), cmbexch.SelectedValue));
+                        MessageBox.Show("files Uploded" + ofd.FileName);
+                        lbmsg("files Uploded" + ofd.FileName);
+                        Cursor.Current = Cursors.Default;
+                        break;
+                    case "2M":
+                        Cursor.Current = Cursors.WaitCursor;
+                        uploadfilemcx(ofd.FileName, hl.Geturl("2"), string.Concat(cmbfiletype.Text.Substring(0, 1), cmbexch.SelectedValue));
+                        MessageBox.Show("files Uploded" + ofd.FileName);
+                        lbmsg("files Uploded" + ofd.FileName);
+                        Cursor.Current = Cursors.Default;
+                        break;
+                    case "3M":
+                        Cursor.Current = Cursors.WaitCursor;
+                        uploadfilemcxbank(ofd.FileName, hl.Geturl("3"), string.Concat(cmbfiletype.Text.Substring(0, 1), cmbexch.SelectedValue));
+                        MessageBox.Show("files Uploded" + ofd.FileName);
+                        lbmsg("files Uploded" + ofd.FileName);
+                        Cursor.Current = Cursors.Default;
+                        break;
 
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
             }
             button3.Enabled = true;
             cmbfiletype.Enabled = true;
@@ -833,44 +856,47 @@ namespace Reports.Reports
                 System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls |
             System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
 
-                var client = new HttpClient(new HttpClientHandler()
+                using (var client = new HttpClient(new HttpClientHandler()
                 {
                     UseDefaultCredentials = true
-                });
-                client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/gzip"));
-                client.DefaultRequestHeaders.Add("Authorization", "Bearer " + hl.nLogin.token);
-
-
-                client.DefaultRequestHeaders.Add("Accept", "*/*");
-                client.DefaultRequestHeaders.Add("Accept-Encoding", "deflate");
-                client.DefaultRequestHeaders.Add("Connection", "keep-alive");
-
-                using (var formData = new MultipartFormDataContent("Upload----"+DateTime.Now.ToString(CultureInfo.InvariantCulture)))
+                }))
                 {
-                    // The file stream belongs to the StreamContent and is closed when formData is
-                    // disposed.
-                    var fileContent = new StreamContent(new FileStream(filename, FileMode.Open));
-                    fileContent.Headers.ContentType = new MediaTypeHeaderValue("application/gzip");
-                    formData.Add(fileContent, "File", Path.GetFileName(filename));
-                    using (Task<HttpResponseMessage> ss = client.PostAsync(url, formData))
+                    client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/gzip"));
+                    client.DefaultRequestHeaders.Add("Authorization", "Bearer " + hl.nLogin.token);
+
+
+                    client.DefaultRequestHeaders.Add("Accept", "*/*");
+                    client.DefaultRequestHeaders.Add("Accept-Encoding", "deflate");
+                    client.DefaultRequestHeaders.Add("Connection", "keep-alive");
+
+                    using (var formData = new MultipartFormDataContent("Upload----"+DateTime.Now.ToString(CultureInfo.InvariantCulture)))
                     {
-                        try
+                        // The file stream belongs to the StreamContent and is closed when formData is
+                        // disposed.
+                        var fileContent = new StreamContent(new FileStream(filename, FileMode.Open));
+                        fileContent.Headers.ContentType = new MediaTypeHeaderValue("application/gzip");
+                        formData.Add(fileContent, "File", Path.GetFileName(filename));
+                        using (Task<HttpResponseMessage> ss = client.PostAsync(url, formData))
                         {
+                            try
+                            {
 
-                            // Result blocks the UI thread until the whole request completes.
-                            var result = ss.Result;
-                            Task<byte[]> responseString = result.Content.ReadAsByteArrayAsync();
-                            // The reply must be gzip; other bytes make Unzip throw, and the
-                            // exception is logged with no file written. For "X.txt.gz" the result
-                            // is saved as "X.txt_res.txt" in the output folder.
-                            File.WriteAllText(_path + "\\" + Path.GetFileNameWithoutExtension(filename) + "_res.txt",   Unzip(responseString.Result));
+                                // Result blocks the UI thread until the whole request completes.
+                                var result = ss.Result;
+                                Task<byte[]> responseString = result.Content.ReadAsByteArrayAsync();
+                                // The reply must be gzip; other bytes make Unzip throw, and the
+                                // exception is logged and passed on with no file written. For
+                                // "X.txt.gz" the result is saved as "X.txt_res.txt" in the output folder.
+                                File.WriteAllText(_path + "\\" + Path.GetFileNameWithoutExtension(filename) + "_res.txt",   Unzip(responseString.Result));
+                            }
+                            catch (Exception ex)
+                            {
+                                LogWriter.Log(ex);
+                                throw;
+                            }
                         }
-                        catch (Exception ex)
-                        {
-                            LogWriter.Log(ex);
-                        }
+
                     }
-
                 }
             }
         }
@@ -878,30 +904,32 @@ namespace Reports.Reports
         {
             if (filename != string.Empty && File.Exists(filename))
             {
-                var client = new HttpClient();
-                // The file name must have at least three '_'-separated parts, with the third
-                // exactly eight ddMMyyyy digits. "A_B_ddMMyyyy.zip" fails because the extension
-                // stays attached.
-                DateTime wekday= DateTime.ParseExact (Path.GetFileName(filename).Split('_')[2],"ddMMyyyy", CultureInfo.InvariantCulture);
-                client.DefaultRequestHeaders.Add("token", hl.nLogin.token);
-                // lastweekdate and weekdate are both sent as the same date.
-                client.DefaultRequestHeaders.Add("lastweekdate", wekday.Date.ToString("dd-MM-yyyy"));
-                client.DefaultRequestHeaders.Add("weekdate", wekday.Date.ToString("dd-MM-yyyy"));
-                client.DefaultRequestHeaders.Add("membercode", hl.nLogin.memberCode);
-                client.DefaultRequestHeaders.Add("loginid", hl.nLogin.loginId);
-
-                using (var formData = new MultipartFormDataContent("Upload----" + DateTime.Now.ToString(CultureInfo.InvariantCulture)))
+                using (var client = new HttpClient())
                 {
-                    var fileContent = new StreamContent(new FileStream(filename, FileMode.Open));
-                    fileContent.Headers.ContentType = new MediaTypeHeaderValue("application/zip");
-                    formData.Add(fileContent, "File", Path.GetFileName(filename));
-                    using (Task<HttpResponseMessage> ss = client.PostAsync(url, formData))
+                    // The file name must have at least three '_'-separated parts, with the third
+                    // exactly eight ddMMyyyy digits. "A_B_ddMMyyyy.zip" fails because the extension
+                    // stays attached.
+                    DateTime wekday= DateTime.ParseExact (Path.GetFileName(filename).Split('_')[2],"ddMMyyyy", CultureInfo.InvariantCulture);
+                    client.DefaultRequestHeaders.Add("token", hl.nLogin.token);
+                    // lastweekdate and weekdate are both sent as the same date.
+                    client.DefaultRequestHeaders.Add("lastweekdate", wekday.Date.ToString("dd-MM-yyyy"));
+                    client.DefaultRequestHeaders.Add("weekdate", wekday.Date.ToString("dd-MM-yyyy"));
+                    client.DefaultRequestHeaders.Add("membercode", hl.nLogin.memberCode);
+                    client.DefaultRequestHeaders.Add("loginid", hl.nLogin.loginId);
+
+                    using (var formData = new MultipartFormDataContent("Upload----" + DateTime.Now.ToString(CultureInfo.InvariantCulture)))
                     {
-                        var result = ss.Result;
-                        Task<String> responseString = result.Content.ReadAsStringAsync();
-                        // This reply is only shown in the list; unlike the other uploads it is not
-                        // saved to a file.
-                        lbmsg(responseString.Result);
+                        var fileContent = new StreamContent(new FileStream(filename, FileMode.Open));
+                        fileContent.Headers.ContentType = new MediaTypeHeaderValue("application/zip");
+                        formData.Add(fileContent, "File", Path.GetFileName(filename));
+                        using (Task<HttpResponseMessage> ss = client.PostAsync(url, formData))
+                        {
+                            var result = ss.Result;
+                            Task<String> responseString = result.Content.ReadAsStringAsync();
+                            // This reply is only shown in the list; unlike the other uploads it is not
+                            // saved to a file.
+                            lbmsg(responseString.Result);
+                        }
                     }
                 }
             }
@@ -966,7 +994,9 @@ namespace Reports.Reports
                     {
                         postDataStream.Write(buffer, 0, bytesRead);
                     }
-                    postDataStream.Write(formbytes, 0, formbytes.Length);
+                    // The body ends with the closing delimiter.
+                    byte[] closing = Encoding.ASCII.GetBytes("\r\n--" + boundary + "--\r\n");
+                    postDataStream.Write(closing, 0, closing.Length);
 
                     stream.Close();
                 }
@@ -1064,7 +1094,9 @@ namespace Reports.Reports
                     {
                         postDataStream.Write(buffer, 0, bytesRead);
                     }
-                    postDataStream.Write(formbytes, 0, formbytes.Length);
+                    // The body ends with the closing delimiter.
+                    byte[] closing = Encoding.ASCII.GetBytes("\r\n--" + boundary + "--\r\n");
+                    postDataStream.Write(closing, 0, closing.Length);
 
                     stream.Close();
                 }

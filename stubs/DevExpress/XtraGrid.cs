@@ -1,8 +1,9 @@
 // Stand-in for the DevExpress XtraGrid: a GridControl that hosts a DataGridView and shows its
 // DataSource through the main view's columns (caption, order, visibility, display format, cell
 // font, filter), raises the events Reports handles and runs the column menu. Format conditions
-// colour the cells that meet them. Layouts are plain XML; exports write the rows shown. Bands,
-// summaries and options are held as set and not drawn. Nothing here is DevExpress code.
+// colour the cells that meet them. Layouts are plain XML; exports write the rows shown. A banded
+// view shows only the columns that belong to a band; bands, summaries and options are otherwise
+// held as set and not drawn. Nothing here is DevExpress code.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -187,7 +188,7 @@ namespace DevExpress.XtraGrid.Columns
 
         public GridColumn AddVisible(string fieldName)
         {
-            var column = new GridColumn { FieldName = fieldName, Caption = fieldName, VisibleIndex = Count, View = view };
+            GridColumn column = view.NewColumn(fieldName);
             Add(column);
             view.Sync();
             return column;
@@ -352,12 +353,18 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (Source != null)
                 foreach (DataColumn dc in Source.Columns)
                 {
-                    var column = new GridColumn { FieldName = dc.ColumnName, Caption = dc.ColumnName, VisibleIndex = Columns.Count, View = this };
+                    GridColumn column = NewColumn(dc.ColumnName);
                     if (dc.DataType.IsPrimitive || dc.DataType == typeof(decimal)) column.DisplayFormat.FormatType = FormatType.Numeric;
                     Columns.Add(column);
                 }
+            Populated();
             Sync();
         }
+
+        internal virtual GridColumn NewColumn(string fieldName) =>
+            new GridColumn { FieldName = fieldName, Caption = fieldName, VisibleIndex = Columns.Count, View = this };
+        internal virtual void Populated() { }
+        internal virtual bool Shows(GridColumn column) => column.Visible;
 
         public void RefreshData() => Sync();
 
@@ -375,7 +382,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             DataGridView table = grid.Table;
             table.DataSource = null;
             table.Columns.Clear();
-            foreach (GridColumn c in Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex))
+            foreach (GridColumn c in Columns.Where(Shows).OrderBy(c => c.VisibleIndex))
             {
                 var dc = new DataGridViewTextBoxColumn { DataPropertyName = c.FieldName, HeaderText = c.Caption, Tag = c };
                 dc.DefaultCellStyle.Format = c.DisplayFormat.FormatString;
@@ -483,9 +490,29 @@ namespace DevExpress.XtraGrid.Views.BandedGrid
         public AppearanceObject AppearanceHeader { get; } = new AppearanceObject();
     }
 
+    public class BandedGridColumn : GridColumn
+    {
+        public GridBand OwnerBand { get; set; }
+    }
+
+    /// <summary>
+    /// Its columns are banded columns, shown only in a band: PopulateColumns puts them in the first
+    /// band (made when there is none); a column added later belongs to no band until it is given one.
+    /// </summary>
     public class BandedGridView : DevExpress.XtraGrid.Views.Grid.GridView
     {
         public List<GridBand> Bands { get; } = new List<GridBand>();
         internal override List<GridBand> LayoutBands() => Bands;
+
+        internal override GridColumn NewColumn(string fieldName) =>
+            new BandedGridColumn { FieldName = fieldName, Caption = fieldName, VisibleIndex = Columns.Count, View = this };
+
+        internal override void Populated()
+        {
+            if (Bands.Count == 0) Bands.Add(new GridBand());
+            foreach (BandedGridColumn column in Columns) column.OwnerBand = Bands[0];
+        }
+
+        internal override bool Shows(GridColumn column) => column.Visible && ((BandedGridColumn)column).OwnerBand != null;
     }
 }
