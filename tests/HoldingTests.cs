@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using System.Drawing;
@@ -88,6 +89,39 @@ namespace Tests
         }
 
         [Fact]
+        public void HoldingLogsInAndReportsAFailedUploadWithoutAMessageHandler()
+        {
+            Env.ResetHolding();
+            var quiet = new holding("N");
+            using (new Dialogs())
+                quiet.GetLogin();
+            Assert.True(quiet.IsLogin);
+            Env.Sql("update holdingpara set holdingupload='http://127.0.0.1:1/N/holding'");
+            Assert.Equal("Error", new holding("N") { nLogin = quiet.nLogin }.Uploadrecords("HOLD", "{}"));
+        }
+
+        static int Sessions() => Convert.ToInt32(Env.Table("select count(*) from pg_stat_activity where datname='reports_test'").Rows[0][0]);
+
+        [Fact]
+        public void DatabaseCallsCloseTheirConnectionsAndPassOnFailures()
+        {
+            Env.ResetHolding();
+            Env.AddHoldings("N");
+            int before = Sessions();
+            new holding("N");
+            Dal.getTable("select stn_code from holdingpara");
+            var statuses = new List<Statusupdate> { new Statusupdate { STATUS = "Success", rect = "1", EXCH = "N", recid = "1", holddate = "04-Mar-2024" } };
+            holding.updateData(ref statuses);
+            Assert.ThrowsAny<Exception>(() => Dal.Excutecomd("update no_such_table set x = 1"));
+            Assert.ThrowsAny<Exception>(() => Dal.Excuteddl("create table holdingpara (x int)"));
+            // A closed connection's server session ends a moment later.
+            for (int i = 0; i < 30 && Sessions() > before; i++)
+                Thread.Sleep(100);
+            Assert.InRange(Sessions(), 0, before);
+            Assert.Equal("Success", Row(1)["STATUS"]);
+        }
+
+        [Fact]
         public void ShowBatchesTheWeekRowsByBatchSize()
         {
             using (frmHolding form = LoggedIn())
@@ -97,6 +131,18 @@ namespace Tests
                 Memberdata_batch batches = hold.hs1["04-03-2024"];
                 Assert.Equal(new[] { 2, 1 }, batches.HN.Values.Select(m => m.holdingData.Count));
                 Assert.True(Ui.Get<Button>(form, "btnUpload").Enabled);
+
+                // A week with no rows leaves nothing to upload.
+                Ui.Get<DateTimePicker>(form, "dtWeekday").Value = new DateTime(2024, 3, 11);
+                Ui.Get<DateTimePicker>(form, "dtLastweekDate").Value = new DateTime(2024, 3, 16);
+                var dialogs = new Dialogs();
+                using (dialogs)
+                {
+                    Ui.Click(form, "btnShow");
+                    Ui.Click(form, "btnUpload");
+                }
+                Assert.Equal(new[] { "Record not Exists" }, dialogs.Messages);
+                Assert.DoesNotContain(Ui.Lines(form), l => l.StartsWith("Upload Message"));
             }
         }
 
@@ -163,8 +209,8 @@ namespace Tests
                 Thread.Sleep(1000 - DateTime.Now.Millisecond);
                 DateTime started = DateTime.Now;
                 Ui.Click(form, "btnUpload");
-                string saved = Directory.GetFiles(Path.Combine(Path.GetDirectoryName(typeof(Dal).Assembly.Location), "Response"), "HOLD_N_*.rsp")
-                    .Single(f => File.GetLastWriteTime(f) >= started);
+                string saved = Directory.GetFiles(Path.Combine(Path.GetDirectoryName(typeof(Dal).Assembly.Location), "Response"), "*.rsp", SearchOption.AllDirectories)
+                    .Single(f => Path.GetFileName(Path.GetDirectoryName(f)).StartsWith("HOLD_N_") && File.GetLastWriteTime(f) >= started);
                 object[] ackids = new[] { 1, 2, 3 }.Select(r => Row(r)["ACKID"]).ToArray();
                 Env.Sql("update sebi_benholding_API set status=null, status_code=null, hdrcode=null, hdrstatus=null, ackid=null");
 
@@ -180,6 +226,10 @@ namespace Tests
         {
             using (frmHolding form = Open())
             {
+                // The empty message list is drawn with index -1.
+                using (var bitmap = new Bitmap(10, 10))
+                using (Graphics g = Graphics.FromImage(bitmap))
+                    Ui.Call(form, "listBox1_DrawItem", null, new DrawItemEventArgs(g, form.Font, new Rectangle(0, 0, 10, 10), -1, DrawItemState.None));
                 string[] Messages(string weekDay, string lastWeekDay)
                 {
                     Ui.Get<DateTimePicker>(form, "dtWeekday").Value = DateTime.Parse(weekDay);
@@ -192,6 +242,7 @@ namespace Tests
                 Assert.Contains(" Last week Date  should be Saturday\r\n weekDate should be Monday\r\n Week Date is  Greater Than Last week Date \r\n",
                     Messages("12-Mar-2024", "08-Mar-2024"));
                 Assert.Contains(" Week Date is  Greater Than Last week Date \r\n", Messages("11-Mar-2024", "09-Mar-2024"));
+                Assert.Empty(Ui.Lines(form));
                 Assert.DoesNotContain(Messages("04-Mar-2024", "09-Mar-2024"), m => m.Contains("Week Date") || m.Contains("weekDate"));
             }
         }
@@ -276,6 +327,17 @@ namespace Tests
                 int pink = Color.LightPink.ToArgb();
                 Assert.Equal(new[] { false, true }, new[] { 1, 2 }.Select(r => Painted(grid, r, pan) == pink));
                 Assert.Equal(new[] { true, false }, new[] { 1, 2 }.Select(r => Painted(grid, r, total) == pink));
+
+                // A file an earlier export named stays as it is when the shared save dialog is cancelled.
+                string text = Path.Combine(Path.GetTempPath(), "holding.txt");
+                File.WriteAllText(text, "kept");
+                Ui.Get<SaveFileDialog>(Ui.Get<ViewFormatDesignerband>(form, "newFormatDesigner"), "saveFileDialog1").FileName = text;
+                using (new Dialogs())
+                {
+                    MenuClick(grid, "Export to Text");
+                    MenuClick(grid, "Save Layout");
+                }
+                Assert.Equal("kept", File.ReadAllText(text));
 
                 RightClick(grid, ucc);
                 using (new Dialogs(Ui.Answer("Client code")))

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Drawing;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -176,8 +177,19 @@ namespace Tests
                 Assert.Equal("{BankBalanceData:[{SrNo:1,Bank Name:HDFC,Account No:50100,Account Type:\"Current\",Balance:\"1000.50\",Date:\"08-03-2024\",IFSC:\"HDFC0000001\",Branch:\"Fort\",Remarks:\"ok\"},"
                     + "{SrNo:2,Bank Name:SBI,Account No:30200,Account Type:\"Current\",Balance:\"2500\",Date:\"08-03-2024\",IFSC:\"SBIN0000002\",Branch:\"Andheri\",Remarks:\"\"}]}",
                     Convert(form, "3", BankCsv(), "AAAPA1234A_BB_09032024.txt.gz"));
-                Assert.Contains("File is not in proper format",
+                // Converted before logging in: nothing to upload with yet.
+                Assert.False(Ui.Get<Button>(form, "button3").Enabled);
+                // A file not read whole is not converted.
+                Assert.Equal(new[] { "File is not in proper format" },
                     Pick(form, "button4", "1", Write("AAAPA1234A_HS_10032024.csv", HoldingHeader, "AAAPA1234A,04-03-2024,IN30001111,BEN")));
+                Assert.DoesNotContain(Pick(form, "button4", "1", Write("HS.csv", HoldingHeader, "AAAPA1234A,04-03-2024,IN30001111,BEN,C1,Client One,ABCDE1234F,INE002A01018,EQ,,Shares,0,10,10")),
+                    message => message.StartsWith("files converted"));
+                Assert.Equal(new[] { "File is not in proper format" },
+                    Pick(form, "button4", "3", Write("AAAPA1234A_BB_10032024.csv", "Sr.No.,Bank Name,Account No,Account Type,Balance,Date,IFSC,Branch,Remarks", "1,HDFC")));
+                // The empty message list is drawn with index -1.
+                using (var bitmap = new Bitmap(10, 10))
+                using (Graphics g = Graphics.FromImage(bitmap))
+                    Ui.Call(form, "listBox1_DrawItem", null, new DrawItemEventArgs(g, form.Font, new Rectangle(0, 0, 10, 10), -1, DrawItemState.None));
 
                 Ui.Get<ComboBox>(form, "cmbexch").SelectedValue = "M";
                 JObject m = JObject.Parse(Convert(form, "1", HoldingCsv(), "AAAPA1234A_HS_09032024_01.txt.gz"));
@@ -218,6 +230,25 @@ namespace Tests
                 Assert.Equal(new[] { "701", "702", "701" }, Upload(form, "1", "AAAPA1234A_HS_09032024_01.txt.gz", "holdingData"));
                 Assert.Equal(new[] { "701", "706" }, Upload(form, "2", "AAAPA1234A_CC_09032024.gz", "records"));
                 Assert.Equal(new[] { "701", "707" }, Upload(form, "3", "AAAPA1234A_BB_09032024.gz", "records"));
+            }
+        }
+
+        [Fact]
+        public void AFailedUploadIsReportedAndTheInputsStayEnabled()
+        {
+            using (frmUploadFiles form = LoggedIn("N"))
+            {
+                Pick(form, "button4", "1", HoldingCsv());
+                // B's replies are not gzip, as N's must be.
+                Env.Sql("update weeklypara set holdingupload='" + Env.Url("B", "holding/") + "' where stn_code='N'");
+                Ui.Click(form, "button6");
+                using (new Dialogs())
+                    Ui.Click(form, "button2");
+                string[] messages = Pick(form, "button3", "1", Path.Combine(Output, "AAAPA1234A_HS_09032024_01.txt.gz"));
+                Assert.DoesNotContain(messages, m => m.StartsWith("files Uploded"));
+                Assert.Single(messages);
+                Assert.True(Ui.Get<Button>(form, "button3").Enabled);
+                Assert.True(Ui.Get<Button>(form, "button4").Enabled);
             }
         }
 
