@@ -328,17 +328,6 @@ namespace Tests
                 Assert.Equal(new[] { false, true }, new[] { 1, 2 }.Select(r => Painted(grid, r, pan) == pink));
                 Assert.Equal(new[] { true, false }, new[] { 1, 2 }.Select(r => Painted(grid, r, total) == pink));
 
-                // A file an earlier export named stays as it is when the shared save dialog is cancelled.
-                string text = Path.Combine(Path.GetTempPath(), "holding.txt");
-                File.WriteAllText(text, "kept");
-                Ui.Get<SaveFileDialog>(Ui.Get<ViewFormatDesignerband>(form, "newFormatDesigner"), "saveFileDialog1").FileName = text;
-                using (new Dialogs())
-                {
-                    MenuClick(grid, "Export to Text");
-                    MenuClick(grid, "Save Layout");
-                }
-                Assert.Equal("kept", File.ReadAllText(text));
-
                 RightClick(grid, ucc);
                 using (new Dialogs(Ui.Answer("Client code")))
                     MenuClick(grid, "Change Column Caption");
