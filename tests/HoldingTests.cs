@@ -227,9 +227,7 @@ namespace Tests
             using (frmHolding form = Open())
             {
                 // The empty message list is drawn with index -1.
-                using (var bitmap = new Bitmap(10, 10))
-                using (Graphics g = Graphics.FromImage(bitmap))
-                    Ui.Call(form, "listBox1_DrawItem", null, new DrawItemEventArgs(g, form.Font, new Rectangle(0, 0, 10, 10), -1, DrawItemState.None));
+                Ui.DrawNoItem(form);
                 string[] Messages(string weekDay, string lastWeekDay)
                 {
                     Ui.Get<DateTimePicker>(form, "dtWeekday").Value = DateTime.Parse(weekDay);

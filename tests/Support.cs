@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -112,6 +113,14 @@ namespace Tests
         public static void Click(object form, string button) => Get<Button>(form, button).PerformClick();
 
         public static string[] Lines(object form) => Get<ListBox>(form, "listBox1").Items.Cast<string>().ToArray();
+
+        /// <summary>Runs the message list's DrawItem handler as Windows does for a list with no item (index -1).</summary>
+        public static void DrawNoItem(Form form)
+        {
+            using (var bitmap = new Bitmap(10, 10))
+            using (Graphics g = Graphics.FromImage(bitmap))
+                Call(form, "listBox1_DrawItem", null, new DrawItemEventArgs(g, form.Font, new Rectangle(0, 0, 10, 10), -1, DrawItemState.None));
+        }
 
         /// <summary>Types a file's name into an open-file dialog and presses Open.</summary>
         public static Action<Form> OpenFile(string file) => f =>

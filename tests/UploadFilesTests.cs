@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Drawing;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -187,9 +186,7 @@ namespace Tests
                 Assert.Equal(new[] { "File is not in proper format" },
                     Pick(form, "button4", "3", Write("AAAPA1234A_BB_10032024.csv", "Sr.No.,Bank Name,Account No,Account Type,Balance,Date,IFSC,Branch,Remarks", "1,HDFC")));
                 // The empty message list is drawn with index -1.
-                using (var bitmap = new Bitmap(10, 10))
-                using (Graphics g = Graphics.FromImage(bitmap))
-                    Ui.Call(form, "listBox1_DrawItem", null, new DrawItemEventArgs(g, form.Font, new Rectangle(0, 0, 10, 10), -1, DrawItemState.None));
+                Ui.DrawNoItem(form);
 
                 Ui.Get<ComboBox>(form, "cmbexch").SelectedValue = "M";
                 JObject m = JObject.Parse(Convert(form, "1", HoldingCsv(), "AAAPA1234A_HS_09032024_01.txt.gz"));

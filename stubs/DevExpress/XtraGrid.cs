@@ -361,8 +361,17 @@ namespace DevExpress.XtraGrid.Views.Grid
             Sync();
         }
 
-        internal virtual GridColumn NewColumn(string fieldName) =>
-            new GridColumn { FieldName = fieldName, Caption = fieldName, VisibleIndex = Columns.Count, View = this };
+        internal GridColumn NewColumn(string fieldName)
+        {
+            GridColumn column = CreateColumn();
+            column.FieldName = fieldName;
+            column.Caption = fieldName;
+            column.VisibleIndex = Columns.Count;
+            column.View = this;
+            return column;
+        }
+
+        internal virtual GridColumn CreateColumn() => new GridColumn();
         internal virtual void Populated() { }
         internal virtual bool Shows(GridColumn column) => column.Visible;
 
@@ -504,8 +513,7 @@ namespace DevExpress.XtraGrid.Views.BandedGrid
         public List<GridBand> Bands { get; } = new List<GridBand>();
         internal override List<GridBand> LayoutBands() => Bands;
 
-        internal override GridColumn NewColumn(string fieldName) =>
-            new BandedGridColumn { FieldName = fieldName, Caption = fieldName, VisibleIndex = Columns.Count, View = this };
+        internal override GridColumn CreateColumn() => new BandedGridColumn();
 
         internal override void Populated()
         {
