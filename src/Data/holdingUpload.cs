@@ -158,7 +158,7 @@ namespace Reports.Data
                         // "05-03-2024" is stored as "05-Mar-2024". Any other
                         // form throws, the rows for this reply are not
                         // written, and the reply is not kept.
-                        s.holddate = (DateTime.ParseExact(resp.weekDay.Value, "dd-MM-yyyy", System.Globalization.CultureInfo.InvariantCulture)).ToString("dd-MMM-yyyy");
+                        s.holddate = (DateTime.ParseExact(resp.weekDay.Value, "dd-MM-yyyy", System.Globalization.CultureInfo.InvariantCulture)).ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture);
                         ls.Add(s);
                         ++cnt;
                     }

@@ -358,12 +358,12 @@ namespace Reports.Reports
                             obj_holdingdata_data.securityType = dr["series"].ToString().Trim();
                             // The quantities come back as text from to_char with the 'D' decimal
                             // mark, which follows the database session's NLS settings.
-                            // Convert.ToDecimal parses with the current culture, so if the two use
-                            // different separators the conversion throws and the whole load is
-                            // abandoned.
-                            obj_holdingdata_data.totalPldgQty = Convert.ToDecimal(dr["pledgeqty"].ToString().Trim());
-                            obj_holdingdata_data.freeBalQty = Convert.ToDecimal(dr["freeqty"].ToString().Trim());
-                            obj_holdingdata_data.totalQty = Convert.ToDecimal(dr["totalqty"].ToString().Trim());
+                            // The format has no group separator, so a comma can only be that mark:
+                            // it is read as a point, in the invariant culture, whatever the
+                            // client's culture.
+                            obj_holdingdata_data.totalPldgQty = Convert.ToDecimal(dr["pledgeqty"].ToString().Trim().Replace(',', '.'), provider);
+                            obj_holdingdata_data.freeBalQty = Convert.ToDecimal(dr["freeqty"].ToString().Trim().Replace(',', '.'), provider);
+                            obj_holdingdata_data.totalQty = Convert.ToDecimal(dr["totalqty"].ToString().Trim().Replace(',', '.'), provider);
                             obj_holdingdata_data.action = dr["action"].ToString().Trim();
                             obj_holdingdata_data.recId = dr["recid"].ToString().Trim();
                             obj_Object_HN.holdingData.Add(obj_holdingdata_data);
