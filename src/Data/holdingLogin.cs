@@ -34,13 +34,12 @@ namespace Reports.Data
                     var client = new HttpClient(handler);
                     client.Timeout = new TimeSpan(0, 10, 1);
                     Dal.AddAppSettings("BSEPASSOWORD", _rlogin.password);
-                    var jsonStr = new StringContent(JsonConvert.SerializeObject(_rlogin).ToString(), Encoding.UTF8, "application/json");
+                    var jsonStr = new StringContent(JsonConvert.SerializeObject(_rlogin), Encoding.UTF8, "application/json");
                     client.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
                     client.DefaultRequestHeaders.TryAddWithoutValidation("Content-Type", "application/json");
 
                     HttpResponseMessage response = client.PostAsync(_loginurl, jsonStr).Result;
-                    HttpStatusCode test = response.StatusCode;
-                    MessageBox.Show(test.ToString());
+                    MessageBox.Show(response.StatusCode.ToString());
                     if (response.StatusCode == HttpStatusCode.OK)
                     {
                         strReturn = response.Content.ReadAsStringAsync().Result;
@@ -57,7 +56,7 @@ namespace Reports.Data
                 else if (Exchange == "M")
                 {
                     System.Net.HttpWebRequest request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(_loginurl);                  
-                    string sJson = CompressString(JsonConvert.SerializeObject(_rlogin).ToString().Replace("\"", "'"));
+                    string sJson = CompressString(JsonConvert.SerializeObject(_rlogin).Replace("\"", "'"));
 
                     request.Headers.Add("Accept-Encoding", "gzip");
                     request.Headers.Add("compression", "true");

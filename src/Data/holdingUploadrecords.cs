@@ -54,7 +54,7 @@ namespace Reports.Data
 
                     if (Exchange == "B")
                     {
-                        writer.Write(bytes.ToArray(), 0, bytes.ToArray().Length);
+                        writer.Write(bytes, 0, bytes.Length);
 
                         req.KeepAlive = true;
 
