@@ -33,7 +33,7 @@ namespace Tests
         {
             frmHolding form = Open(exch);
             using (new Dialogs())
-                Ui.Click(form, "txtLogin");
+                Ui.Click(form, "btnLogin");
             return form;
         }
 
@@ -82,7 +82,7 @@ namespace Tests
                 Assert.Contains(Ui.Lines(form), l => l.StartsWith("Login  Sucessfully 601"));
                 Env.Sql("update holdingpara set password='wrong'");
                 using (new Dialogs())
-                    Ui.Click(form, "txtLogin");
+                    Ui.Click(form, "btnLogin");
                 Assert.False(Ui.Get<Button>(form, "btnShow").Enabled);
                 Assert.Contains(Ui.Lines(form), l => l.StartsWith("Error No. : 602"));
             }
@@ -234,7 +234,7 @@ namespace Tests
                     Ui.Get<DateTimePicker>(form, "dtLastweekDate").Value = DateTime.Parse(lastWeekDay);
                     var dialogs = new Dialogs();
                     using (dialogs)
-                        Ui.Click(form, "txtLogin");
+                        Ui.Click(form, "btnLogin");
                     return dialogs.Messages.ToArray();
                 }
                 Assert.Contains(" Last week Date  should be Saturday\r\n weekDate should be Monday\r\n Week Date is  Greater Than Last week Date \r\n",

@@ -4,7 +4,7 @@ namespace Reports.Reports
     {
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.SplitContainer splitContainer1;
-        private System.Windows.Forms.Button txtLogin;
+        private System.Windows.Forms.Button btnLogin;
         private DevExpress.XtraGrid.GridControl gridControl1;
         private DevExpress.XtraGrid.Views.BandedGrid.BandedGridView gridView1;
         private System.Windows.Forms.Label label6;
@@ -50,7 +50,7 @@ namespace Reports.Reports
             this.dtWeekday = new System.Windows.Forms.DateTimePicker();
             this.dtLastweekDate = new System.Windows.Forms.DateTimePicker();
             this.label5 = new System.Windows.Forms.Label();
-            this.txtLogin = new System.Windows.Forms.Button();
+            this.btnLogin = new System.Windows.Forms.Button();
             this.gridControl1 = new DevExpress.XtraGrid.GridControl();
             this.gridView1 = new DevExpress.XtraGrid.Views.BandedGrid.BandedGridView();
             ((System.ComponentModel.ISupportInitialize)(this.splitContainer1)).BeginInit();
@@ -84,7 +84,7 @@ namespace Reports.Reports
             this.splitContainer1.Panel1.Controls.Add(this.dtWeekday);
             this.splitContainer1.Panel1.Controls.Add(this.dtLastweekDate);
             this.splitContainer1.Panel1.Controls.Add(this.label5);
-            this.splitContainer1.Panel1.Controls.Add(this.txtLogin);
+            this.splitContainer1.Panel1.Controls.Add(this.btnLogin);
             this.splitContainer1.Panel1.Paint += new System.Windows.Forms.PaintEventHandler(this.splitContainer1_Panel1_Paint);
             this.splitContainer1.Panel1MinSize = 10;
             // 
@@ -247,15 +247,15 @@ namespace Reports.Reports
             this.label5.TabIndex = 11;
             this.label5.Text = "Last Week Date ";
             // 
-            // txtLogin
+            // btnLogin
             // 
-            this.txtLogin.Location = new System.Drawing.Point(31, 79);
-            this.txtLogin.Name = "txtLogin";
-            this.txtLogin.Size = new System.Drawing.Size(75, 23);
-            this.txtLogin.TabIndex = 0;
-            this.txtLogin.Text = "Login";
-            this.txtLogin.UseVisualStyleBackColor = true;
-            this.txtLogin.Click += new System.EventHandler(this.txtLogin_Click);
+            this.btnLogin.Location = new System.Drawing.Point(31, 79);
+            this.btnLogin.Name = "btnLogin";
+            this.btnLogin.Size = new System.Drawing.Size(75, 23);
+            this.btnLogin.TabIndex = 0;
+            this.btnLogin.Text = "Login";
+            this.btnLogin.UseVisualStyleBackColor = true;
+            this.btnLogin.Click += new System.EventHandler(this.btnLogin_Click);
             // 
             // gridControl1
             // 

@@ -36,12 +36,12 @@ namespace Reports.Reports
             if (param != String.Empty)
             {
 
-                string[] str1 = param.Split('^');
-                Data.Variables.Database = str1[0];
-                Data.Variables.Password = str1[1];
-                exch = str1[2];
-                dtWeekday.Value = DateTime.ParseExact(str1[3], "dd-MMM-yyyy", provider);
-                dtLastweekDate.Value = DateTime.ParseExact(str1[4], "dd-MMM-yyyy", provider);
+                string[] parts = param.Split('^');
+                Data.Variables.Database = parts[0];
+                Data.Variables.Password = parts[1];
+                exch = parts[2];
+                dtWeekday.Value = DateTime.ParseExact(parts[3], "dd-MMM-yyyy", provider);
+                dtLastweekDate.Value = DateTime.ParseExact(parts[4], "dd-MMM-yyyy", provider);
                 // If DBIP is missing or empty, the config dialog is shown modally. The setting is
                 // read again afterwards in case the dialog saved it.
                 if (!ConfigurationManager.AppSettings.AllKeys.Contains("DBIP") || ConfigurationManager.AppSettings["DBIP"] == String.Empty)
@@ -110,7 +110,7 @@ namespace Reports.Reports
             }
 
         }
-        private void txtLogin_Click(object sender, EventArgs e)
+        private void btnLogin_Click(object sender, EventArgs e)
 
         {
             GetLogin();
@@ -252,7 +252,7 @@ namespace Reports.Reports
                             hold.hn1.Clear();
                         }
                         int lastbatch;
-                        Holdingdata_nill obj_Object_HN = null;
+                        Holdingdata_nill batchData = null;
                         foreach (DataRow dr in dt.Rows)
                         {
                             if (hold.hn1.ContainsKey(dr["holddate"].ToString()))
@@ -260,19 +260,19 @@ namespace Reports.Reports
                                 // Batches for a date are keyed 1, 2, 3 and so on, so the highest
                                 // key is always the batch being filled.
                                 lastbatch = hold.hn1[dr["holddate"].ToString()].HN.Keys.Max();
-                                obj_Object_HN = hold.hn1[dr["holddate"].ToString()].HN[lastbatch];
+                                batchData = hold.hn1[dr["holddate"].ToString()].HN[lastbatch];
                                 // Integer division opens a new batch once the current one holds
                                 // exactly batchsize rows. With batchsize 500, 499/500 is 0 and the
                                 // row is added, but 500/500 is 1 and a new batch starts. A
                                 // batchsize of 0 throws DivideByZeroException, which the catch
                                 // below logs.
-                                if (obj_Object_HN.holdingData.Count() / hold.batchsize == 1)
+                                if (batchData.holdingData.Count() / hold.batchsize == 1)
                                 {
-                                    obj_Object_HN = new Holdingdata_nill();
-                                    obj_Object_HN.memberPan = hold.Mempan;
-                                    obj_Object_HN.lastWeekDay = dtLastweekDate.Value.ToString("dd-MM-yyyy");
-                                    obj_Object_HN.weekDay = dr["holddate"].ToString();
-                                    hold.hn1[dr["holddate"].ToString()].HN.Add(lastbatch + 1, obj_Object_HN);
+                                    batchData = new Holdingdata_nill();
+                                    batchData.memberPan = hold.Mempan;
+                                    batchData.lastWeekDay = dtLastweekDate.Value.ToString("dd-MM-yyyy");
+                                    batchData.weekDay = dr["holddate"].ToString();
+                                    hold.hn1[dr["holddate"].ToString()].HN.Add(lastbatch + 1, batchData);
 
                                 }
                             }
@@ -281,21 +281,20 @@ namespace Reports.Reports
                                 // First row for this holddate, so batch 1 is opened and the date
                                 // string becomes the dictionary key. lastWeekDay comes from the
                                 // picker, but weekDay comes from the row's own holddate.
-                                obj_Object_HN = new Holdingdata_nill();
-                                obj_Object_HN.memberPan = hold.Mempan;
-                                obj_Object_HN.lastWeekDay = dtLastweekDate.Value.ToString("dd-MM-yyyy");
-                                obj_Object_HN.weekDay = dr["holddate"].ToString();
-                                Holdingdata_nill_batch holdingdata_Nill_Batch = new Holdingdata_nill_batch();
-                                holdingdata_Nill_Batch.batch = 1;
-                                holdingdata_Nill_Batch.HN.Add(holdingdata_Nill_Batch.batch, obj_Object_HN);
-                                hold.hn1.Add(obj_Object_HN.weekDay, holdingdata_Nill_Batch);
+                                batchData = new Holdingdata_nill();
+                                batchData.memberPan = hold.Mempan;
+                                batchData.lastWeekDay = dtLastweekDate.Value.ToString("dd-MM-yyyy");
+                                batchData.weekDay = dr["holddate"].ToString();
+                                Holdingdata_nill_batch newBatch = new Holdingdata_nill_batch();
+                                newBatch.batch = 1;
+                                newBatch.HN.Add(newBatch.batch, batchData);
+                                hold.hn1.Add(batchData.weekDay, newBatch);
                             }
-                            Data.Holdingdatanill obj_holdingdatanill_data
-                          = new Holdingdatanill();
-                            obj_holdingdatanill_data.ucc = dr["shortcode"].ToString();
-                            obj_holdingdatanill_data.cpan = dr["itaxno"].ToString();
-                            obj_holdingdatanill_data.recId = dr["recid"].ToString().Trim();
-                            obj_Object_HN.holdingData.Add(obj_holdingdatanill_data);
+                            Holdingdatanill holdingdatanill = new Holdingdatanill();
+                            holdingdatanill.ucc = dr["shortcode"].ToString();
+                            holdingdatanill.cpan = dr["itaxno"].ToString();
+                            holdingdatanill.recId = dr["recid"].ToString().Trim();
+                            batchData.holdingData.Add(holdingdatanill);
                         }
                         #endregion
                     }
@@ -313,7 +312,7 @@ namespace Reports.Reports
                             hold.hs1.Clear();
                         }
                         int lastbatch;
-                        Memberdata obj_Object_HN = new Memberdata();
+                        Memberdata batchData = new Memberdata();
 
 
                         foreach (DataRow dr in dt.Rows)
@@ -322,51 +321,50 @@ namespace Reports.Reports
                             if (hold.hs1.ContainsKey(dr["holddate"].ToString()))
                             {
                                 lastbatch = hold.hs1[dr["holddate"].ToString()].HN.Keys.Max();
-                                obj_Object_HN = hold.hs1[dr["holddate"].ToString()].HN[lastbatch];
+                                batchData = hold.hs1[dr["holddate"].ToString()].HN[lastbatch];
                                 // Same batch-splitting rule as the Annex-C branch. A new
                                 // Memberdata is started every time the last batch reaches
                                 // hold.batchsize rows.
-                                if (obj_Object_HN.holdingData.Count() / hold.batchsize == 1)
+                                if (batchData.holdingData.Count() / hold.batchsize == 1)
                                 {
-                                    obj_Object_HN = new Memberdata();
-                                    obj_Object_HN.memberPan = hold.Mempan;
-                                    obj_Object_HN.lastWeekDay = dtLastweekDate.Value.ToString("dd-MM-yyyy");
-                                    obj_Object_HN.weekDay = dr["holddate"].ToString();
-                                    hold.hs1[dr["holddate"].ToString()].HN.Add(lastbatch + 1, obj_Object_HN);
+                                    batchData = new Memberdata();
+                                    batchData.memberPan = hold.Mempan;
+                                    batchData.lastWeekDay = dtLastweekDate.Value.ToString("dd-MM-yyyy");
+                                    batchData.weekDay = dr["holddate"].ToString();
+                                    hold.hs1[dr["holddate"].ToString()].HN.Add(lastbatch + 1, batchData);
 
                                 }
                             }
                             else
                             {
-                                obj_Object_HN = new Memberdata();
-                                obj_Object_HN.memberPan = hold.Mempan;
-                                obj_Object_HN.lastWeekDay = dtLastweekDate.Value.ToString("dd-MM-yyyy");
-                                obj_Object_HN.weekDay = dr["holddate"].ToString();
-                                Memberdata_batch holdingdata_Nill_Batch = new Memberdata_batch();
-                                holdingdata_Nill_Batch.batch = 1;
-                                holdingdata_Nill_Batch.HN.Add(holdingdata_Nill_Batch.batch, obj_Object_HN);
-                                hold.hs1.Add(obj_Object_HN.weekDay, holdingdata_Nill_Batch);
+                                batchData = new Memberdata();
+                                batchData.memberPan = hold.Mempan;
+                                batchData.lastWeekDay = dtLastweekDate.Value.ToString("dd-MM-yyyy");
+                                batchData.weekDay = dr["holddate"].ToString();
+                                Memberdata_batch newBatch = new Memberdata_batch();
+                                newBatch.batch = 1;
+                                newBatch.HN.Add(newBatch.batch, batchData);
+                                hold.hs1.Add(batchData.weekDay, newBatch);
                             }
-                            Data.Holdingdata obj_holdingdata_data
-                            = new Holdingdata();
-                            obj_holdingdata_data.dmat = dr["demat"].ToString().Trim();
-                            obj_holdingdata_data.accountType = dr["actype"].ToString().Trim();
-                            obj_holdingdata_data.ucc = dr["shortcode"].ToString().Trim();
-                            obj_holdingdata_data.clientName = dr["clientname"].ToString().Trim();
-                            obj_holdingdata_data.pan = dr["itaxno"].ToString().Trim();
-                            obj_holdingdata_data.isin = dr["isincode"].ToString().Trim();
-                            obj_holdingdata_data.securityType = dr["series"].ToString().Trim();
+                            Holdingdata holdingdata = new Holdingdata();
+                            holdingdata.dmat = dr["demat"].ToString().Trim();
+                            holdingdata.accountType = dr["actype"].ToString().Trim();
+                            holdingdata.ucc = dr["shortcode"].ToString().Trim();
+                            holdingdata.clientName = dr["clientname"].ToString().Trim();
+                            holdingdata.pan = dr["itaxno"].ToString().Trim();
+                            holdingdata.isin = dr["isincode"].ToString().Trim();
+                            holdingdata.securityType = dr["series"].ToString().Trim();
                             // The quantities come back as text from to_char with the 'D' decimal
                             // mark, which follows the database session's NLS settings.
                             // The format has no group separator, so a comma can only be that mark:
                             // it is read as a point, in the invariant culture, whatever the
                             // client's culture.
-                            obj_holdingdata_data.totalPldgQty = Convert.ToDecimal(dr["pledgeqty"].ToString().Trim().Replace(',', '.'), provider);
-                            obj_holdingdata_data.freeBalQty = Convert.ToDecimal(dr["freeqty"].ToString().Trim().Replace(',', '.'), provider);
-                            obj_holdingdata_data.totalQty = Convert.ToDecimal(dr["totalqty"].ToString().Trim().Replace(',', '.'), provider);
-                            obj_holdingdata_data.action = dr["action"].ToString().Trim();
-                            obj_holdingdata_data.recId = dr["recid"].ToString().Trim();
-                            obj_Object_HN.holdingData.Add(obj_holdingdata_data);
+                            holdingdata.totalPldgQty = Convert.ToDecimal(dr["pledgeqty"].ToString().Trim().Replace(',', '.'), provider);
+                            holdingdata.freeBalQty = Convert.ToDecimal(dr["freeqty"].ToString().Trim().Replace(',', '.'), provider);
+                            holdingdata.totalQty = Convert.ToDecimal(dr["totalqty"].ToString().Trim().Replace(',', '.'), provider);
+                            holdingdata.action = dr["action"].ToString().Trim();
+                            holdingdata.recId = dr["recid"].ToString().Trim();
+                            batchData.holdingData.Add(holdingdata);
                         }
                         #endregion
                     }
@@ -480,14 +478,12 @@ namespace Reports.Reports
 
         private void listBox1_MeasureItem(object sender, MeasureItemEventArgs e)
         {
-            {
-                // Needed because the listbox uses OwnerDrawVariable. Each entry's height is
-                // measured at the listbox width, so long messages wrap onto several lines instead
-                // of being cut off.
-                e.ItemHeight = (int)e.Graphics.MeasureString(
+            // Needed because the listbox uses OwnerDrawVariable. Each entry's height is
+            // measured at the listbox width, so long messages wrap onto several lines instead
+            // of being cut off.
+            e.ItemHeight = (int)e.Graphics.MeasureString(
                 listBox1.Items[e.Index].ToString(),
                 listBox1.Font, listBox1.Width).Height;
-            }
         }
 
         private void listBox1_DrawItem(object sender, DrawItemEventArgs e)
