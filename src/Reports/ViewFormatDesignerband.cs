@@ -132,14 +132,14 @@ namespace Reports.Reports
             {
                 // Tag holds "Simple" or "Expression", set when the item was made in
                 // CreateFilterMenuItem. Any other value does nothing.
-                string tagString = (string)(((DevExpress.Utils.Menu.DXMenuItem)(sender as DevExpress.Utils.Menu.DXMenuCheckItem)).Tag);
+                string tagString = (string)(sender as DevExpress.Utils.Menu.DXMenuCheckItem).Tag;
                 switch (tagString)
                 {
                     case "Simple":
-                        ShowSimpleCondititonDesigner();
+                        ShowSimpleConditionDesigner();
                         break;
                     case "Expression":
-                        ShowExpressionCondititonDesigner();
+                        ShowExpressionConditionDesigner();
                         break;
                 }
             }
@@ -228,11 +228,11 @@ namespace Reports.Reports
                     { e.Menu.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("Set Defaul Layout", new EventHandler(SetDefaultLayout))); }
 
 
-                    if (!e.Menu.Items.Contains(new DevExpress.Utils.Menu.DXMenuItem("Restore Default", new EventHandler(ResoreLayoutDefault))))
-                    { e.Menu.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("Restore Default", new EventHandler(ResoreLayoutDefault))); }
+                    if (!e.Menu.Items.Contains(new DevExpress.Utils.Menu.DXMenuItem("Restore Default", new EventHandler(RestoreLayoutDefault))))
+                    { e.Menu.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("Restore Default", new EventHandler(RestoreLayoutDefault))); }
 
-                    if (!e.Menu.Items.Contains(new DevExpress.Utils.Menu.DXMenuItem("Restore Layout", new EventHandler(ResoreLayout))))
-                    { e.Menu.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("Restore Layout", new EventHandler(ResoreLayout))); }
+                    if (!e.Menu.Items.Contains(new DevExpress.Utils.Menu.DXMenuItem("Restore Layout", new EventHandler(RestoreLayout))))
+                    { e.Menu.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("Restore Layout", new EventHandler(RestoreLayout))); }
 
 
                     if (!e.Menu.Items.Contains(new DevExpress.Utils.Menu.DXMenuItem("Export to xls", new EventHandler(ExportToExcel))))
@@ -254,8 +254,8 @@ namespace Reports.Reports
                     { e.Menu.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("Export to Text", new EventHandler(ExportToText))); }
 
 
-                    if (!e.Menu.Items.Contains(new DevExpress.Utils.Menu.DXMenuItem("Print PreView", new EventHandler(Pringpreview))))
-                    { e.Menu.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("Print PreView", new EventHandler(Pringpreview))); }
+                    if (!e.Menu.Items.Contains(new DevExpress.Utils.Menu.DXMenuItem("Print PreView", new EventHandler(PrintPreview))))
+                    { e.Menu.Items.Add(new DevExpress.Utils.Menu.DXMenuItem("Print PreView", new EventHandler(PrintPreview))); }
 
 
                     if (!e.Menu.Items.Contains(new DevExpress.Utils.Menu.DXMenuItem("Change Font", new EventHandler(SetGridFont))))
@@ -293,7 +293,7 @@ namespace Reports.Reports
         {
         }
 
-        void ShowSimpleCondititonDesigner()
+        void ShowSimpleConditionDesigner()
         {
             try
             {
@@ -313,7 +313,7 @@ namespace Reports.Reports
             }
         }
 
-        void ShowExpressionCondititonDesigner()
+        void ShowExpressionConditionDesigner()
         {
             try
             {
@@ -337,34 +337,33 @@ namespace Reports.Reports
         /// </summary>
         string CreateCaptionForCondition(GridColumn column, bool IsSimple)
         {
-            int ii = 0;
+            int count = 0;
             foreach (StyleFormatCondition item in gridView.FormatConditions)
             {
 
                 if (item.Column == column)
                 {
                     if (item.Condition == FormatConditionEnum.Expression && !IsSimple)
-                        ii++;
+                        count++;
                     if (item.Condition != FormatConditionEnum.Expression && IsSimple)
-                        ii++;
+                        count++;
                 }
             }
-            return string.Format("{0} conditions editor ({1})", IsSimple ? "Simple" : "Expression", ii);
+            return string.Format("{0} conditions editor ({1})", IsSimple ? "Simple" : "Expression", count);
         }
 
         void ExportToExcel(object sender, EventArgs e)
         {
             try
             {
-                SaveFileDialog fr = saveFileDialog1;
-                fr.DefaultExt = "xls";
-                if (fr.ShowDialog() != DialogResult.OK)
+                saveFileDialog1.DefaultExt = "xls";
+                if (saveFileDialog1.ShowDialog() != DialogResult.OK)
                     return;
                 // If the dialog returns no name, a fallback name relative to the working directory
                 // is used, so the export still writes a file.
-                if (string.IsNullOrEmpty(fr.FileName))
+                if (string.IsNullOrEmpty(saveFileDialog1.FileName))
                 {
-                    fr.FileName = "def.xls";
+                    saveFileDialog1.FileName = "def.xls";
                 }
                 // PrintDetails is turned on so detail views go into the export as well.
                 gridView.OptionsPrint.PrintDetails = true;
@@ -379,13 +378,12 @@ namespace Reports.Reports
         void ExportToExcel7(object sender, EventArgs e)
         {
             try { 
-            SaveFileDialog fr = saveFileDialog1;
-            fr.DefaultExt = "xlsx";
-            if (fr.ShowDialog() != DialogResult.OK)
+            saveFileDialog1.DefaultExt = "xlsx";
+            if (saveFileDialog1.ShowDialog() != DialogResult.OK)
                 return;
-            if (string.IsNullOrEmpty(fr.FileName))
+            if (string.IsNullOrEmpty(saveFileDialog1.FileName))
             {
-                fr.FileName = "def.xlsx";
+                saveFileDialog1.FileName = "def.xlsx";
             }
             gridView.OptionsPrint.PrintDetails = true;
             gridView.ExportToXlsx(saveFileDialog1.FileName);
@@ -400,13 +398,12 @@ namespace Reports.Reports
         {
             try
             {
-                SaveFileDialog fr = saveFileDialog1;
-                fr.DefaultExt = "PDF";
-                if (fr.ShowDialog() != DialogResult.OK)
+                saveFileDialog1.DefaultExt = "PDF";
+                if (saveFileDialog1.ShowDialog() != DialogResult.OK)
                     return;
-                if (string.IsNullOrEmpty(fr.FileName))
+                if (string.IsNullOrEmpty(saveFileDialog1.FileName))
                 {
-                    fr.FileName = "def.PDF";
+                    saveFileDialog1.FileName = "def.PDF";
                 }
                 gridView.ExportToPdf(saveFileDialog1.FileName);
             }
@@ -418,7 +415,7 @@ namespace Reports.Reports
 
 
 
-        void Pringpreview(object sender, EventArgs e)
+        void PrintPreview(object sender, EventArgs e)
         {
             try
             {
@@ -434,13 +431,12 @@ namespace Reports.Reports
         {
             try
             {
-                SaveFileDialog fr = saveFileDialog1;
-                fr.DefaultExt = "rtf";
-                if (fr.ShowDialog() != DialogResult.OK)
+                saveFileDialog1.DefaultExt = "rtf";
+                if (saveFileDialog1.ShowDialog() != DialogResult.OK)
                     return;
-                if (string.IsNullOrEmpty(fr.FileName))
+                if (string.IsNullOrEmpty(saveFileDialog1.FileName))
                 {
-                    fr.FileName = "def.rtf";
+                    saveFileDialog1.FileName = "def.rtf";
                 }
                 gridView.ExportToRtf(saveFileDialog1.FileName);
             }
@@ -454,13 +450,12 @@ namespace Reports.Reports
         {
             try
             {
-                SaveFileDialog fr = saveFileDialog1;
-                fr.DefaultExt = "htm";
-                if (fr.ShowDialog() != DialogResult.OK)
+                saveFileDialog1.DefaultExt = "htm";
+                if (saveFileDialog1.ShowDialog() != DialogResult.OK)
                     return;
-                if (string.IsNullOrEmpty(fr.FileName))
+                if (string.IsNullOrEmpty(saveFileDialog1.FileName))
                 {
-                    fr.FileName = "def.htm";
+                    saveFileDialog1.FileName = "def.htm";
                 }
                 gridView.ExportToHtml(saveFileDialog1.FileName);
             }
@@ -474,13 +469,12 @@ namespace Reports.Reports
         {
             try
             {
-                SaveFileDialog fr = saveFileDialog1;
-                fr.DefaultExt = "txt";
-                if (fr.ShowDialog() != DialogResult.OK)
+                saveFileDialog1.DefaultExt = "txt";
+                if (saveFileDialog1.ShowDialog() != DialogResult.OK)
                     return;
-                if (string.IsNullOrEmpty(fr.FileName))
+                if (string.IsNullOrEmpty(saveFileDialog1.FileName))
                 {
-                    fr.FileName = "def.txt";
+                    saveFileDialog1.FileName = "def.txt";
                 }
                 gridView.ExportToText(saveFileDialog1.FileName);
             }
@@ -528,7 +522,7 @@ namespace Reports.Reports
                 gridView.OptionsLayout.StoreAllOptions = true;
                 gridView.OptionsLayout.StoreAppearance = true;
                 gridView.OptionsLayout.StoreVisualOptions = true;
-                // The default layout has no suffix. ResoreLayoutDefault reads this same file.
+                // The default layout has no suffix. RestoreLayoutDefault reads this same file.
                 gridView.SaveLayoutToXml(Path + @"\" + DefLayout + ".Xml");
             }
             catch (Exception ex)
@@ -537,7 +531,7 @@ namespace Reports.Reports
             }
         }
 
-        void ResoreLayout(object sender, EventArgs e)
+        void RestoreLayout(object sender, EventArgs e)
         {
             try
             {
@@ -555,7 +549,7 @@ namespace Reports.Reports
                 global::Reports.Logs.LogWriter.WriteLog(this,ex);
             }
         }
-        void ResoreLayoutDefault(object sender, EventArgs e)
+        void RestoreLayoutDefault(object sender, EventArgs e)
         {
             try
             {
@@ -663,26 +657,26 @@ namespace Reports.Reports
                 {
                     // The parts are not trimmed, so spaces around a comma stay in the code being
                     // matched.
-                    string[] Valuess = Result.Split(',');
-                    string REsu = string.Empty;
-                    foreach (string item in Valuess)
+                    string[] codes = Result.Split(',');
+                    string filter = string.Empty;
+                    foreach (string item in codes)
                     {
                         // Single quotes are doubled so that a quote inside a code stays part of
                         // the string literal in the filter text.
                         string code = item.Replace("'", "''");
-                        if (REsu == string.Empty)
+                        if (filter == string.Empty)
                         {
                             // For "A1,B2" this builds "CLIENTCD = 'A1' OR CLIENTCD = 'B2'". The
                             // filter is set on the clicked column but always refers to the
                             // CLIENTCD field.
-                            REsu = "CLIENTCD = '" + code + "'";
+                            filter = "CLIENTCD = '" + code + "'";
                         }
                         else
                         {
-                            REsu = REsu + " OR CLIENTCD = '" + code + "'";
+                            filter = filter + " OR CLIENTCD = '" + code + "'";
                         }
                     }
-                    gridColumn.FilterInfo = new ColumnFilterInfo(REsu);
+                    gridColumn.FilterInfo = new ColumnFilterInfo(filter);
                 }
             }
             catch (Exception ex)
@@ -762,11 +756,10 @@ namespace Reports.Reports
                     // changed.
                     if (font.ShowDialog() == DialogResult.OK)
                     {
-                        Font ff = font.Font;
                         foreach (GridColumn item in gridView.Columns)
                         {
                             item.Caption = item.Caption.Replace('_', ' ');
-                            item.AppearanceCell.Font = ff;
+                            item.AppearanceCell.Font = font.Font;
                         }
                     }
                 }
