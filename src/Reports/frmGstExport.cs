@@ -74,9 +74,9 @@ namespace Reports.Reports
 
         private void frmGstExport_Load(object sender, EventArgs e)
         {
-            intcombo();
+            initcombo();
         }
-        private void intcombo()
+        private void initcombo()
         {
             using (OracleConnection con = new OracleConnection(Dal.GetConnectionSTR()))
             {

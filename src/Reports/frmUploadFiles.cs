@@ -474,9 +474,9 @@ namespace Reports.Reports
                             hgd.securityType = values[8].Trim();
                             hgd.nameOfCommodity = values[9].Trim();
                             hgd.unitType = values[10].Trim();
-                            hgd.totalPldgQty = values[11].Trim().ToString();
-                            hgd.freeBalQty = values[12].Trim().ToString();
-                            hgd.totalQty = values[13].Trim().ToString();
+                            hgd.totalPldgQty = values[11].Trim();
+                            hgd.freeBalQty = values[12].Trim();
+                            hgd.totalQty = values[13].Trim();
                             // rcid is not reset per weekDay group, so record ids run 1, 2, 3…
                             // across the whole file.
                             hgd.recId = rcid.ToString();
@@ -556,9 +556,9 @@ namespace Reports.Reports
                             hgd.securityType = values[8].Trim();
                             hgd.nameOfSecOrCommodity = values[9].Trim();
                             hgd.unitType = values[10].Trim();
-                            hgd.totalPldgQty = values[11].Trim().ToString();
-                            hgd.freeBalQty = values[12].Trim().ToString();
-                            hgd.totalQty = values[13].Trim().ToString();
+                            hgd.totalPldgQty = values[11].Trim();
+                            hgd.freeBalQty = values[12].Trim();
+                            hgd.totalQty = values[13].Trim();
                             hgd.recId = rcid.ToString();
                             // Every holding row on this path is sent with action "A".
                             hgd.action = "A";
@@ -586,19 +586,19 @@ namespace Reports.Reports
         bool loadrecordseod(string filename)
         {
             string[] allLines = File.ReadAllLines(filename);
-            Boolean fs = true;
+            Boolean firstLine = true;
             BankData bd = new BankData();
             string[] cols = new string[9];
             bd.BankBalanceData = new List<Dictionary<string, string>>();
 
             foreach (string line in allLines)
             {
-                if (fs)
+                if (firstLine)
                 {
                     // The first line supplies the keys for every row. A repeated header name makes
                     // Dictionary.Add throw.
                     cols = line.Split(',');
-                    fs = false;
+                    firstLine = false;
                 }
                 else
                 {
@@ -638,7 +638,7 @@ namespace Reports.Reports
             // into a quote leaves those values quoted and everything else bare, keys included. For
             // example {"BankBalanceData":[{"a":"1","b":"\"x\""}]} becomes
             // {BankBalanceData:[{a:1,b:"x"}]}. A backslash inside any value also becomes a quote.
-            byte[] writedata = (Zip(JsonConvert.SerializeObject(bd).Replace("\"", "").Replace("\\", "\"")));
+            byte[] writedata = Zip(JsonConvert.SerializeObject(bd).Replace("\"", "").Replace("\\", "\""));
             fst.Write(writedata, 0, writedata.Length);
             fst.Close();
             return true;
@@ -646,17 +646,17 @@ namespace Reports.Reports
         bool loadrecordseodmcx(string filename)
         {
             string[] allLines = File.ReadAllLines(filename);
-            Boolean fs = true;
+            Boolean firstLine = true;
             BankData bd = new BankData();
             string[] cols = new string[9];
             bd.BankBalanceData = new List<Dictionary<string, string>>();
 
             foreach (string line in allLines)
             {
-                if (fs)
+                if (firstLine)
                 {
                     cols = line.Split(',');
-                    fs = false;
+                    firstLine = false;
                 }
                 else
                 {
@@ -687,7 +687,7 @@ namespace Reports.Reports
             FileStream fst = File.Create(_path + "\\" + Path.GetFileNameWithoutExtension(filename) + ".json");
             // Here no value was wrapped in quotes, so after the same two replacements every key
             // and value is bare. ASCII encoding turns any non-ASCII character into '?'.
-            byte[] writedata = (Encoding.ASCII.GetBytes ( JsonConvert.SerializeObject(bd).Replace("\"", "").Replace("\\", "\"")));
+            byte[] writedata = Encoding.ASCII.GetBytes(JsonConvert.SerializeObject(bd).Replace("\"", "").Replace("\\", "\""));
             fst.Write(writedata, 0, writedata.Length);
             fst.Close();
 
@@ -847,7 +847,7 @@ namespace Reports.Reports
             button4.Enabled = true;
         }
 
-        void uploadfile(string filename, string url, string tpy)
+        void uploadfile(string filename, string url, string typ)
         {
             if (filename != string.Empty && File.Exists(filename))
             {
@@ -900,7 +900,7 @@ namespace Reports.Reports
                 }
             }
         }
-        void uploadfilebse(string filename, string url, string tpy)
+        void uploadfilebse(string filename, string url, string typ)
         {
             if (filename != string.Empty && File.Exists(filename))
             {
@@ -909,11 +909,11 @@ namespace Reports.Reports
                     // The file name must have at least three '_'-separated parts, with the third
                     // exactly eight ddMMyyyy digits. "A_B_ddMMyyyy.zip" fails because the extension
                     // stays attached.
-                    DateTime wekday= DateTime.ParseExact (Path.GetFileName(filename).Split('_')[2],"ddMMyyyy", CultureInfo.InvariantCulture);
+                    DateTime weekday = DateTime.ParseExact(Path.GetFileName(filename).Split('_')[2], "ddMMyyyy", CultureInfo.InvariantCulture);
                     client.DefaultRequestHeaders.Add("token", hl.nLogin.token);
                     // lastweekdate and weekdate are both sent as the same date.
-                    client.DefaultRequestHeaders.Add("lastweekdate", wekday.Date.ToString("dd-MM-yyyy"));
-                    client.DefaultRequestHeaders.Add("weekdate", wekday.Date.ToString("dd-MM-yyyy"));
+                    client.DefaultRequestHeaders.Add("lastweekdate", weekday.Date.ToString("dd-MM-yyyy"));
+                    client.DefaultRequestHeaders.Add("weekdate", weekday.Date.ToString("dd-MM-yyyy"));
                     client.DefaultRequestHeaders.Add("membercode", hl.nLogin.memberCode);
                     client.DefaultRequestHeaders.Add("loginid", hl.nLogin.loginId);
 
@@ -935,9 +935,9 @@ namespace Reports.Reports
             }
         }
 
-        void uploadfilemcx(string filename, string url, string tpy)
+        void uploadfilemcx(string filename, string url, string typ)
         {
-            System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.  Tls12;
+            System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
 
 
 
@@ -974,7 +974,7 @@ namespace Reports.Reports
 
             postDataStream.Write(formbytes, 0, formbytes.Length);
 
-            if (!string.IsNullOrEmpty(filename.ToString()))
+            if (!string.IsNullOrEmpty(filename))
             {
                 cl.Method = "POST";
                 cl.KeepAlive = true;
@@ -1044,7 +1044,7 @@ namespace Reports.Reports
         responseString);
 
         }
-        void uploadfilemcxbank(string filename, string url, string tpy)
+        void uploadfilemcxbank(string filename, string url, string typ)
         {
             System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
 
@@ -1072,7 +1072,7 @@ namespace Reports.Reports
 
             postDataStream.Write(formbytes, 0, formbytes.Length);
 
-            if (!string.IsNullOrEmpty(filename.ToString()))
+            if (!string.IsNullOrEmpty(filename))
             {
                 cl.Method = "POST";
                 cl.KeepAlive = true;
@@ -1139,9 +1139,9 @@ namespace Reports.Reports
 
         }
 
-        void uploadfilemcxhold(string filename, string url, string tpy)
+        void uploadfilemcxhold(string filename, string url, string typ)
         {
-            System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.  Tls12;
+            System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
 
 
             HttpWebRequest cl = (HttpWebRequest)WebRequest.Create(url);
