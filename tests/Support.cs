@@ -138,7 +138,7 @@ namespace Tests
     }
 
     /// <summary>
-    /// Answers the modal dialogs a job opens, from a timer on the test's thread: message boxes are
+    /// Answers the modal dialogs a test opens, from a timer on the test's thread: message boxes are
     /// read and closed, other dialogs get the given answers in turn (closed when none is left).
     /// </summary>
     sealed class Dialogs : IDisposable
